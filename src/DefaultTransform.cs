@@ -1,0 +1,24 @@
+/*
+ * Records this object's local position and rotation in Awake and restores them each time the
+ * InteractableItem two levels up raises its reassemble event; that grandparent must exist and
+ * carry the component.
+ */
+using UnityEngine;
+
+public class DefaultTransform : MonoBehaviour {
+    Vector3 defaultPos = Vector3.zero;
+    Quaternion defaultRot = Quaternion.identity;
+
+    void Awake () {
+        InteractableItem item = transform.parent.parent.GetComponent<InteractableItem>();
+        item.onReasemble += new InteractableItem.ReAsemble(Reasemble);
+
+        defaultPos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
+        defaultRot = new Quaternion(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z, transform.localRotation.w);
+    }
+
+    void Reasemble() {
+        transform.localPosition = defaultPos;
+        transform.localRotation = defaultRot;
+    }
+}

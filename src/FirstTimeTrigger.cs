@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class FirstTimeTrigger : MonoBehaviour
+{
+    public FirstTimeTrigger()
+    {
+        
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        GameManager.instance.firstTimeTrigger = this;
+    }
+
+    public void OnTriggerExit(Collider other)
+    {
+        if (other.transform.tag == "Player")
+        {
+            gameObject.SetActive(false);
+        }
+    }
+}

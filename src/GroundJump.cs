@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class GroundJump : MonoBehaviour
+{
+    public GroundJump()
+    {
+    }
+
+    public void OnTriggerEnter(Collider other)
+    {
+        if (other.transform.tag == "Player")
+        {
+            GameManager.instance.bot.GroundDeath();
+        }
+    }
+}

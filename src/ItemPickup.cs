@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ItemPickup : MonoBehaviour
+{
+    public Item item;
+
+    public void PickUp()
+    {
+    }
+}

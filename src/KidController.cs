@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class KidController : MonoBehaviour
+{
+    public KidController()
+    {
+
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.transform.tag == "Player")
+        {
+            GameManager.instance.Victory();
+        }
+    }
+}
