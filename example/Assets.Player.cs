@@ -1,0 +1,10 @@
+// Resources: the Player prefab.
+namespace Example
+{
+    internal static partial class Assets
+    {
+        static void Player()
+        {
+        }
+    }
+}

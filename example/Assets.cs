@@ -1,0 +1,17 @@
+// The Resources the scripts load, registered once: sounds, art, the item database and items, the
+// player, the bots and the level's prefabs.
+namespace Example
+{
+    internal static partial class Assets
+    {
+        public static void Register()
+        {
+            Sounds();
+            Art();
+            Items();
+            Player();
+            Bots();
+            Things();
+        }
+    }
+}

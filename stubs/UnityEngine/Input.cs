@@ -1,0 +1,114 @@
+// Stand-in for Unity's Input and Screen: keys, mouse, touches and axes that the host sets, for one
+// frame or until released, and a fixed screen size.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None, Backspace, Tab, Return, Escape, Space, Delete,
+        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow, DownArrow, RightArrow, LeftArrow,
+        RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        Mouse0, Mouse1, Mouse2
+    }
+
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public class Input
+    {
+        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
+        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        internal static bool mouseDown;
+        internal static Vector3 mouse;
+        internal static Touch[] frameTouches = new Touch[0];
+
+        public static bool GetKey(KeyCode key)
+        {
+            return held.Contains(key) || pressed.Contains(key);
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return pressed.Contains(key);
+        }
+
+        public static bool GetKeyUp(KeyCode key)
+        {
+            return released.Contains(key);
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button == 0 && mouseDown;
+        }
+
+        public static Vector3 mousePosition
+        {
+            get { return mouse; }
+        }
+
+        public static int touchCount
+        {
+            get { return frameTouches.Length; }
+        }
+
+        public static Touch[] touches
+        {
+            get { return (Touch[])frameTouches.Clone(); }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            return frameTouches[index];
+        }
+
+        internal static void EndFrame()
+        {
+            pressed.Clear();
+            released.Clear();
+            mouseDown = false;
+            frameTouches = new Touch[0];
+        }
+
+        internal static void Reset()
+        {
+            EndFrame();
+            held.Clear();
+            axes.Clear();
+            mouse = Vector3.zero;
+        }
+    }
+
+    public sealed class Screen
+    {
+        public static int width
+        {
+            get { return 1920; }
+        }
+
+        public static int height
+        {
+            get { return 1080; }
+        }
+    }
+}
