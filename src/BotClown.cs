@@ -310,7 +310,7 @@ public class BotClown : MonoBehaviour, BotInterface
 
                     if (this.NotAccesible != null)
                     {
-                        float disttt = Vector3.Distance(new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z), new Vector3(this.NotAccesible.mySpot.transform.position.x, this.NotAccesible.mySpot.transform.position.y, this.NotAccesible.mySpot.transform.position.z));
+                        disttt = Vector3.Distance(new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z), new Vector3(this.NotAccesible.mySpot.transform.position.x, this.NotAccesible.mySpot.transform.position.y, this.NotAccesible.mySpot.transform.position.z));
                         if (onRoad)
                         {
                             if (disttt < 1f && disttt > 0.13f)
@@ -330,7 +330,7 @@ public class BotClown : MonoBehaviour, BotInterface
                     }
                     else if (Window != null)
                     {
-                        float disttt = Vector3.Distance(new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z), new Vector3(this.Window.GetBreakPos().transform.position.x, this.Window.GetBreakPos().transform.position.y, this.Window.GetBreakPos().transform.position.z));
+                        disttt = Vector3.Distance(new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z), new Vector3(this.Window.GetBreakPos().transform.position.x, this.Window.GetBreakPos().transform.position.y, this.Window.GetBreakPos().transform.position.z));
                         if (disttt < 0.2f)
                         {
                             if (playerDist1 < 1.7f && this.canSee)

@@ -42,7 +42,7 @@ public class Crow : MonoBehaviour
 
     public void InteractCrow()
     {
-        if(interact.HasCorrectItem())
+        if(interact.HasCorrectItem(false))
         {
             //remove clown feed
             Inventory.instance.RemoveItemFromList(interact.requiredID);

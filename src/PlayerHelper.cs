@@ -13,7 +13,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.FirstPerson;
 
-public enum Enviroment { OUTSIDE, INSIDE };
+public enum Enviroment { outside, inside };
 
 public class PlayerHelper : MonoBehaviour {
 	public Camera cam;
@@ -190,7 +190,7 @@ public class PlayerHelper : MonoBehaviour {
 			float maxSpeed = walkSpeed;
 			yield return new WaitForEndOfFrame();
 
-			if (enviroment == Enviroment.OUTSIDE)
+			if (enviroment == Enviroment.outside)
 				maxSpeed = walkSpeedOutside;
 			else
 				maxSpeed = walkSpeed;
@@ -301,14 +301,14 @@ public class PlayerHelper : MonoBehaviour {
 	}
 
 	void ChangeSpeed() {
-		if (enviroment == Enviroment.OUTSIDE)
+		if (enviroment == Enviroment.outside)
 			controller.m_WalkSpeed = walkSpeedOutside;
 		else
 			controller.m_WalkSpeed = walkSpeed;
 	}
 
 	void ChangeBackgroundSound() {
-		if (enviroment == Enviroment.OUTSIDE)
+		if (enviroment == Enviroment.outside)
 			AudioManager.instance.ChangeBackgroundSound("HELLO IT Level theme (outdoors)");
 		else
 			AudioManager.instance.ChangeBackgroundSound("Kuca klovna");
