@@ -39,7 +39,7 @@ namespace Example
             {
                 s.Append("panel  ").Append(PathOf(o.transform)).Append('\n');
             }
-            foreach (GameObject o in shown.Where(o => IsUi(o) && (o.name.StartsWith("img") || o.name == "Crosshair" || o.name == "BloodScreen") && o.GetComponent<Image>() is Image i && i.enabled))
+            foreach (GameObject o in shown.Where(o => IsUi(o) && (o.name.StartsWith("img") || o.name == "Crosshair" || o.name == "BloodScreen" || o.name == "Checkmark") && o.GetComponent<Image>() is Image i && i.enabled))
             {
                 s.Append("image  ").Append(PathOf(o.transform)).Append('\n');
             }
