@@ -63,6 +63,19 @@ public class CinematicTrigger : MonoBehaviour
     /// </summary>
     public void PlayCinematic()
     {
+        if (director == null)
+        {
+            director = GameObject.Find("CinematicContainer").GetComponentInChildren<PlayableDirector>();
+            director.stopped += playable => TurnCinematicOff();
+        }
+
+        GUIManager.instance.pnlHud.gameObject.SetActive(false);
+        if (GameManager.instance.player != null)
+        {
+            GameManager.instance.player.SetActive(false);
+        }
+        director.gameObject.SetActive(true);
+        director.Play();
     }
 
     /// <summary>

@@ -526,6 +526,7 @@ public class GUIManager : MonoBehaviour
         mainMenuCamera.SetActive(false);
 
         gManager.SetupGame();
+        timerRunning = Constants.TIME_LIMITATION;
     }
 
     public void BackToMainFail()

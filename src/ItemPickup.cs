@@ -6,5 +6,6 @@ public class ItemPickup : MonoBehaviour
 
     public void PickUp()
     {
+        Inventory.instance.Add(item);
     }
 }

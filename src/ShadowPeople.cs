@@ -16,7 +16,7 @@ public class ShadowPeople : MonoBehaviour
     public Transform eyes;
     public Animator anim;
 
-    bool canUpdate;
+    bool canUpdate = true;
     public bool canAttack;
     bool inAttack;
 
@@ -27,6 +27,7 @@ public class ShadowPeople : MonoBehaviour
     void Start()
     {
         aSource = transform.GetComponent<AudioSource>();
+        player = GameManager.instance.player;
     }
 
     void Update()
