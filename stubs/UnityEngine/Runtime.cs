@@ -19,7 +19,9 @@ namespace UnityEngine
 
     internal static class Runtime
     {
-        internal const float FrameStep = 0.02f;
+        // 1/64 s: a binary fraction, so that times and their differences are exact in float (the bots
+        // compare Time.timeSinceLevelLoad differences with the delays they waited for).
+        internal const float FrameStep = 1f / 64;
 
         internal class InvokeCall
         {
@@ -51,7 +53,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) DestroyNow(go, false);
+            foreach (GameObject go in objects.ToArray()) DestroyNow(go, true);
             objects.Clear();
             behaviours.Clear();
             tickers.Clear();
