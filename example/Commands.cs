@@ -241,7 +241,27 @@ namespace Example
                 deltaPosition = words.Length > 5 ? new Vector2(Number(words[4]), Number(words[5])) : Vector2.zero,
                 deltaTime = Host.FrameTime
             };
-            return Input(() => Host.SetTouches(touch));
+            Host.SetTouches(touch);
+            PointerEventData data = new PointerEventData { position = touch.position };
+            if (touch.phase == TouchPhase.Began)
+            {
+                foreach (IPointerDownHandler h in UnderTouch<IPointerDownHandler>(touch.position)) h.OnPointerDown(data);
+            }
+            else if (touch.phase == TouchPhase.Ended)
+            {
+                foreach (IPointerUpHandler h in UnderTouch<IPointerUpHandler>(touch.position)) h.OnPointerUp(data);
+            }
+            Host.Frame();
+            return "";
+        }
+
+        // A touch that begins or ends over the UI presses or releases the last shown object whose
+        // rectangle holds the point and that handles it, as Unity's input module does.
+        static T[] UnderTouch<T>(Vector2 point)
+        {
+            GameObject under = Host.Objects.LastOrDefault(o => o.activeInHierarchy && o.transform is RectTransform rect
+                && RectTransformUtility.RectangleContainsScreenPoint(rect, point, null) && o.GetComponents<T>().Length > 0);
+            return under == null ? new T[0] : under.GetComponents<T>();
         }
 
         // ---- walking and looking

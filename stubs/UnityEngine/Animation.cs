@@ -5,6 +5,7 @@
 // only the timing and the events the scripts rely on.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -210,6 +211,16 @@ namespace UnityEngine
         public void AddStateClip(string parameter, object value, AnimationClip clip)
         {
             stateClips.Add(new StateClip { parameter = parameter, value = value, clip = clip });
+        }
+
+        // host: the parameters as set, for printing.
+        public string parameters
+        {
+            get
+            {
+                return string.Join(", ", bools.Select(p => p.Key + " = " + p.Value).Concat(ints.Select(p => p.Key + " = " + p.Value))
+                    .Concat(floats.Select(p => p.Key + " = " + p.Value.ToString(CultureInfo.InvariantCulture))));
+            }
         }
 
         public void SetBool(string name, bool value)

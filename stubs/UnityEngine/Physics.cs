@@ -217,7 +217,7 @@ namespace UnityEngine
             own.GetBounds(out Vector3 ownMin, out Vector3 ownMax);
             foreach (Collider solid in solids)
             {
-                if (solid.transform.root == transform.root) continue;
+                if (solid.attachedRigidbody == this) continue;
                 solid.GetBounds(out Vector3 min, out Vector3 max);
                 bool overlaps = ownMin.x <= max.x && ownMax.x >= min.x && ownMin.z <= max.z && ownMax.z >= min.z && ownMin.y <= max.y && ownMax.y >= min.y;
                 if (overlaps && bottomBefore >= max.y - 1e-4f)
