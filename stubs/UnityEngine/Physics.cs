@@ -21,6 +21,8 @@ namespace UnityEngine
     {
         bool enabledFlag = true;
         bool trigger;
+        [NonSerialized] int boundsStamp;
+        [NonSerialized] Vector3 boundsMin, boundsMax;
 
         public bool enabled
         {
@@ -44,18 +46,34 @@ namespace UnityEngine
             get { return enabledFlag && !isDestroyed && !go.isAsset && go.activeInHierarchy; }
         }
 
+        // The world bounds, worked out again only when the transform has moved or the shape changed.
+        internal void Bounds(out Vector3 min, out Vector3 max)
+        {
+            transform.WorldPose(out Vector3 p, out Quaternion r, out Vector3 s);
+            if (boundsStamp != transform.poseStamp)
+            {
+                GetBounds(out boundsMin, out boundsMax);
+                boundsStamp = transform.poseStamp;
+            }
+            min = boundsMin;
+            max = boundsMax;
+        }
+
+        internal void ShapeChanged()
+        {
+            boundsStamp = 0;
+        }
+
         // World-space axis-aligned bounds of a local box.
         internal void BoxBounds(Vector3 center, Vector3 size, out Vector3 min, out Vector3 max)
         {
-            min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-            max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-            for (int i = 0; i < 8; i++)
-            {
-                Vector3 corner = center + new Vector3((i & 1) == 0 ? -size.x : size.x, (i & 2) == 0 ? -size.y : size.y, (i & 4) == 0 ? -size.z : size.z) * 0.5f;
-                Vector3 p = transform.TransformPoint(corner);
-                min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
-                max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
-            }
+            transform.WorldPose(out Vector3 position, out Quaternion rotation, out Vector3 scale);
+            Vector3 middle = position + rotation * Vector3.Scale(scale, center);
+            Vector3 half = Vector3.Scale(scale, size) * 0.5f;
+            Vector3 x = rotation * Vector3.right * Math.Abs(half.x), y = rotation * Vector3.up * Math.Abs(half.y), z = rotation * Vector3.forward * Math.Abs(half.z);
+            Vector3 extent = new Vector3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y), Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z));
+            min = middle - extent;
+            max = middle + extent;
         }
 
         internal virtual void GetBounds(out Vector3 min, out Vector3 max)
@@ -72,7 +90,11 @@ namespace UnityEngine
         public Vector3 size
         {
             get { return sizeValue; }
-            set { sizeValue = value; }
+            set
+            {
+                sizeValue = value;
+                ShapeChanged();
+            }
         }
 
         internal override void GetBounds(out Vector3 min, out Vector3 max)
@@ -192,7 +214,7 @@ namespace UnityEngine
             return velocityValue.sqrMagnitude < 1e-4f && pendingForce == Vector3.zero;
         }
 
-        internal void Move(float dt, List<Collider> solids)
+        internal void Move(float dt, Lazy<List<(Collider collider, Vector3 min, Vector3 max)>> solids)
         {
             if (kinematic)
             {
@@ -208,17 +230,16 @@ namespace UnityEngine
             float bottomBefore = 0;
             if (own != null)
             {
-                own.GetBounds(out Vector3 min, out Vector3 max);
+                own.Bounds(out Vector3 min, out Vector3 max);
                 bottomBefore = min.y;
             }
             transform.position += velocityValue * dt;
             if (own == null || velocityValue.y >= 0) return;
 
-            own.GetBounds(out Vector3 ownMin, out Vector3 ownMax);
-            foreach (Collider solid in solids)
+            own.Bounds(out Vector3 ownMin, out Vector3 ownMax);
+            foreach ((Collider solid, Vector3 min, Vector3 max) in solids.Value)
             {
                 if (solid.attachedRigidbody == this) continue;
-                solid.GetBounds(out Vector3 min, out Vector3 max);
                 bool overlaps = ownMin.x <= max.x && ownMax.x >= min.x && ownMin.z <= max.z && ownMax.z >= min.z && ownMin.y <= max.y && ownMax.y >= min.y;
                 if (overlaps && bottomBefore >= max.y - 1e-4f)
                 {
@@ -256,16 +277,13 @@ namespace UnityEngine
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
         }
 
-        static IEnumerable<Collider> LiveColliders()
+        // The scene's colliders and bodies, as the runtime adds and forgets them.
+        internal static readonly List<Collider> colliders = new List<Collider>();
+        internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
+
+        static List<Collider> LiveColliders()
         {
-            foreach (GameObject go in Runtime.objects.ToArray())
-            {
-                if (go.isDestroyed || !go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                {
-                    if (c is Collider collider && collider.Live) yield return collider;
-                }
-            }
+            return colliders.Where(c => c.Live).ToList();
         }
 
         internal static bool Cast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, Func<Collider, bool> accept)
@@ -276,7 +294,7 @@ namespace UnityEngine
             foreach (Collider c in LiveColliders())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0 || !accept(c)) continue;
-                c.GetBounds(out Vector3 min, out Vector3 max);
+                c.Bounds(out Vector3 min, out Vector3 max);
                 if (!Intersect(o, d, min, max, out float t, out Vector3 normal) || t > maxDistance || t >= best) continue;
                 best = t;
                 hitInfo = new RaycastHit { point = o + d * t, normal = normal, distance = t, collider = c };
@@ -321,30 +339,40 @@ namespace UnityEngine
         // One fixed step: bodies move, then trigger messages for the pairs that touch.
         internal static void Step(float dt)
         {
-            List<Collider> colliders = LiveColliders().ToList();
-            List<Collider> solids = colliders.Where(c => !c.isTrigger).ToList();
-            foreach (Rigidbody body in Runtime.objects.ToArray().Where(g => !g.isDestroyed && g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()))
+            List<Collider> live = LiveColliders();
+            Lazy<List<(Collider, Vector3, Vector3)>> solids = new Lazy<List<(Collider, Vector3, Vector3)>>(() => live.Where(c => !c.isTrigger).Select(c =>
             {
-                body.Move(dt, solids);
+                c.Bounds(out Vector3 min, out Vector3 max);
+                return (c, min, max);
+            }).ToList());
+            foreach (Rigidbody body in bodies.ToArray())
+            {
+                if (!body.isDestroyed && body.gameObject.activeInHierarchy) body.Move(dt, solids);
             }
 
-            Dictionary<Collider, (Vector3 min, Vector3 max, Rigidbody body)> info = new Dictionary<Collider, (Vector3, Vector3, Rigidbody)>();
-            foreach (Collider c in colliders)
+            int n = live.Count;
+            Vector3[] mins = new Vector3[n], maxs = new Vector3[n];
+            Rigidbody[] owners = new Rigidbody[n];
+            for (int i = 0; i < n; i++)
             {
-                c.GetBounds(out Vector3 min, out Vector3 max);
-                info[c] = (min, max, c.attachedRigidbody);
+                live[i].Bounds(out mins[i], out maxs[i]);
+                owners[i] = live[i].attachedRigidbody;
             }
+            // A pair needs a Rigidbody on one side: each collider with one meets all the others
+            // (two with bodies meet once), and one of the two must be a trigger.
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            foreach (Collider trigger in colliders.Where(c => c.isTrigger))
+            for (int i = 0; i < n; i++)
             {
-                var a = info[trigger];
-                foreach (Collider other in colliders)
+                if ((object)owners[i] == null) continue;
+                Collider a = live[i];
+                Vector3 aMin = mins[i], aMax = maxs[i];
+                for (int j = 0; j < n; j++)
                 {
-                    if (other == trigger || (other.isTrigger && now.Contains((other, trigger)))) continue;
-                    var b = info[other];
-                    if (a.body == null && b.body == null || a.body != null && a.body == b.body) continue;
-                    if (a.min.x > b.max.x || a.max.x < b.min.x || a.min.y > b.max.y || a.max.y < b.min.y || a.min.z > b.max.z || a.max.z < b.min.z) continue;
-                    now.Add((trigger, other));
+                    if (i == j || (object)owners[j] != null && (j < i || ReferenceEquals(owners[i], owners[j]))) continue;
+                    Collider b = live[j];
+                    if (!a.isTrigger && !b.isTrigger) continue;
+                    if (aMin.x > maxs[j].x || aMax.x < mins[j].x || aMin.y > maxs[j].y || aMax.y < mins[j].y || aMin.z > maxs[j].z || aMax.z < mins[j].z) continue;
+                    now.Add(a.isTrigger ? (a, b) : (b, a));
                 }
             }
             foreach ((Collider, Collider) pair in now)
@@ -375,6 +403,8 @@ namespace UnityEngine
         internal static void Reset()
         {
             touching.Clear();
+            colliders.Clear();
+            bodies.Clear();
         }
     }
 }

@@ -84,18 +84,15 @@ namespace UnityEngine
                 ordered = null;
             }
             if (c is IFrameTick) tickers.Add(c);
+            if (c is Collider collider) Physics.colliders.Add(collider);
+            if (c is Rigidbody body) Physics.bodies.Add(body);
         }
 
         internal static void MakeAsset(GameObject go)
         {
             go.isAsset = true;
             objects.Remove(go);
-            foreach (Component c in go.components)
-            {
-                if (c is MonoBehaviour mb) behaviours.Remove(mb);
-                tickers.Remove(c);
-            }
-            ordered = null;
+            foreach (Component c in go.components) Forget(c);
             foreach (Transform child in go.transform.children) MakeAsset(child.gameObject);
         }
 
@@ -267,6 +264,8 @@ namespace UnityEngine
                 invokes.RemoveAll(i => i.owner == (object)mb);
             }
             tickers.Remove(c);
+            if (c is Collider collider) Physics.colliders.Remove(collider);
+            if (c is Rigidbody body) Physics.bodies.Remove(body);
         }
 
         // ---- messages
@@ -305,6 +304,7 @@ namespace UnityEngine
         internal static void SendMessage(GameObject go, string message, params object[] args)
         {
             if (go == null || go.isDestroyed || !go.activeInHierarchy) return;
+            if (!go.components.Any(c => c is MonoBehaviour && FindMethod(c.GetType(), message, args.Length) != null)) return;
             foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
             {
                 if (!mb.isDestroyed) Call(mb, message, args);

@@ -11,6 +11,12 @@ namespace UnityEngine
         Vector3 localPositionValue;
         Quaternion localRotationValue = Quaternion.identity;
         Vector3 localScaleValue = Vector3.one;
+        // The world placement is kept until this transform or a parent moves; the stamp changes
+        // each time it is worked out again. (A valid pose always has a valid parent pose.)
+        [NonSerialized] bool poseValid;
+        [NonSerialized] Vector3 worldPositionValue, worldScaleValue;
+        [NonSerialized] Quaternion worldRotationValue;
+        [NonSerialized] internal int poseStamp;
 
         internal Transform()
         {
@@ -19,36 +25,92 @@ namespace UnityEngine
         public Vector3 localPosition
         {
             get { return localPositionValue; }
-            set { localPositionValue = value; }
+            set
+            {
+                localPositionValue = value;
+                Moved();
+            }
         }
 
         public Quaternion localRotation
         {
             get { return localRotationValue; }
-            set { localRotationValue = value; }
+            set
+            {
+                localRotationValue = value;
+                Moved();
+            }
         }
 
         public Vector3 localScale
         {
             get { return localScaleValue; }
-            set { localScaleValue = value; }
+            set
+            {
+                localScaleValue = value;
+                Moved();
+            }
+        }
+
+        void Moved()
+        {
+            if (!poseValid) return;
+            poseValid = false;
+            foreach (Transform child in children) child.Moved();
+        }
+
+        internal void WorldPose(out Vector3 worldPosition, out Quaternion worldRotation, out Vector3 worldScale)
+        {
+            if (!poseValid)
+            {
+                if (parentTransform == null)
+                {
+                    worldPositionValue = localPositionValue;
+                    worldRotationValue = localRotationValue;
+                    worldScaleValue = localScaleValue;
+                }
+                else
+                {
+                    parentTransform.WorldPose(out Vector3 p, out Quaternion r, out Vector3 s);
+                    worldPositionValue = p + r * Vector3.Scale(s, localPositionValue);
+                    worldRotationValue = r * localRotationValue;
+                    worldScaleValue = Vector3.Scale(s, localScaleValue);
+                }
+                poseValid = true;
+                poseStamp++;
+            }
+            worldPosition = worldPositionValue;
+            worldRotation = worldRotationValue;
+            worldScale = worldScaleValue;
         }
 
         internal Vector3 lossyScale
         {
-            get { return parent == null ? localScaleValue : Vector3.Scale(parent.lossyScale, localScaleValue); }
+            get
+            {
+                WorldPose(out Vector3 p, out Quaternion r, out Vector3 s);
+                return s;
+            }
         }
 
         public Vector3 position
         {
-            get { return parent == null ? localPositionValue : parent.TransformPoint(localPositionValue); }
-            set { localPositionValue = parent == null ? value : parent.InverseTransformPoint(value); }
+            get
+            {
+                WorldPose(out Vector3 p, out Quaternion r, out Vector3 s);
+                return p;
+            }
+            set { localPosition = parent == null ? value : parent.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
-            get { return parent == null ? localRotationValue : parent.rotation * localRotationValue; }
-            set { localRotationValue = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
+            get
+            {
+                WorldPose(out Vector3 p, out Quaternion r, out Vector3 s);
+                return r;
+            }
+            set { localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
         }
 
         public Vector3 eulerAngles
@@ -60,7 +122,7 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return localRotationValue.eulerAngles; }
-            set { localRotationValue = Quaternion.Euler(value); }
+            set { localRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 forward
@@ -127,6 +189,7 @@ namespace UnityEngine
             if (parentTransform != null) parentTransform.children.Remove(this);
             parentTransform = parent;
             if (parent != null) parent.children.Add(this);
+            Moved();
             if (worldPositionStays)
             {
                 position = worldPosition;
@@ -160,13 +223,14 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 point)
         {
-            return position + rotation * Vector3.Scale(lossyScale, point);
+            WorldPose(out Vector3 p, out Quaternion r, out Vector3 s);
+            return p + r * Vector3.Scale(s, point);
         }
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
-            Vector3 local = Quaternion.Inverse(rotation) * (point - position);
-            Vector3 s = lossyScale;
+            WorldPose(out Vector3 p, out Quaternion r, out Vector3 s);
+            Vector3 local = Quaternion.Inverse(r) * (point - p);
             return new Vector3(local.x / s.x, local.y / s.y, local.z / s.z);
         }
 
