@@ -17,7 +17,8 @@ namespace Game.Tests
     // the example takes them, and every log line.
     public sealed class Play
     {
-        static readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "game-tests-playerprefs.json");
+        static readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "game-tests-playerprefs-" + Environment.ProcessId + ".json");
+        const string IntroWatched = "{\"IntroCinematicWatched\":1}";
         static Dictionary<FieldInfo, object> initialStatics;
 
         public readonly List<string> Log = new List<string>();
@@ -36,6 +37,22 @@ namespace Game.Tests
             World.Setup();
             Host.LoadScene(scene);
             Host.Frame();
+        }
+
+        // The level (1 the clown's, 2 the dinos'), its intro already watched, once the bots are out.
+        public static Play Level(int scene = 1, string prefs = IntroWatched)
+        {
+            Play play = new Play(scene, prefs);
+            play.Do("wait 5.1");
+            return play;
+        }
+
+        // As a player starts: Play in the menu, then the level once the bots are out.
+        public static Play FromMenu(string prefs = IntroWatched)
+        {
+            Play play = new Play(0, prefs);
+            play.Do("click Canvas/pnlMainMenu/pnlMain/btnPlay", "wait 5.3");
+            return play;
         }
 
         // Runs the commands, one a line, and returns what they print.
