@@ -92,6 +92,13 @@ namespace Game.Tests
                 else if (!field.Key.IsInitOnly) field.Key.SetValue(null, field.Value);
             }
             Prime31.IAP.answerPaid = false;
+            // The ads stand-in's rewarded video lives as long as the process, as the plug-in's
+            // does: forget the handlers earlier games subscribed.
+            object video = GoogleMobileAds.Api.RewardBasedVideoAd.Instance;
+            foreach (FieldInfo f in video.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                f.SetValue(video, null);
+            }
         }
     }
 }
