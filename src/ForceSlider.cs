@@ -47,6 +47,7 @@ public class ForceSlider : MonoBehaviour,IPointerDownHandler,IPointerUpHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
+        ShowOrHideSlider(true);
         sliderInUse = true;
     }
 

@@ -155,6 +155,7 @@ namespace Game.Tests
             Assert.True(push > 0.5f);
             Take(play, "DollHead");
             play.Do("down " + Hud + "btnDrop", "wait 1");
+            Assert.Contains("slider " + Hud + "forceSlider", play.Screen);
             Assert.True(Play.Find(Hud + "forceSlider").GetComponent<Slider>().value > 5);
             play.Do("up " + Hud + "btnDrop", "frames 2");
             Rigidbody thrown = Play.Find("DollHead").GetComponent<Rigidbody>();
