@@ -1,5 +1,5 @@
 // The Resources the scripts load, registered once: sounds, art, the item database and items, the
-// player, the bots and the level's prefabs.
+// player and the bots.
 namespace Example
 {
     internal static partial class Assets
@@ -11,7 +11,6 @@ namespace Example
             Items();
             Player();
             Bots();
-            Things();
         }
     }
 }
