@@ -101,7 +101,7 @@ namespace Example
             carHud.Find("sldSteering").GetComponent<PointerEvents>().camControl = cameraControl;
             carHud.Find("sldGasBrake").GetComponent<PointerEvents>().camControl = cameraControl;
             Button brake = carHud.Find("btnBrake").GetComponent<Button>();
-            if (brake.onClick.GetPersistentEventCount() == 0) brake.onClick.AddPersistentListener(controller, "Brake");
+            brake.onClick.AddPersistentListener(controller, "Brake");
         }
 
         static void ThingWheel(Transform wheels, string name, float x, float z)

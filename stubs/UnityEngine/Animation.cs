@@ -158,12 +158,6 @@ namespace UnityEngine
             get { return playing != null; }
         }
 
-        // host: whether the named clip is playing.
-        public bool IsPlaying(string name)
-        {
-            return playing != null && playingName == name;
-        }
-
         void Cancel()
         {
             if (playing != null) playing.cancelled = true;
@@ -322,38 +316,13 @@ namespace UnityEngine
         }
     }
 
+    // The curves the scripts make have no keys: one evaluates to 0 everywhere, as in Unity.
     [Serializable]
     public class AnimationCurve
     {
-        List<float> times = new List<float>();
-        List<float> values = new List<float>();
-
-        public AnimationCurve()
-        {
-        }
-
-        // host: adds a key; returns its index among the keys ordered by time.
-        public int AddKey(float time, float value)
-        {
-            int index = 0;
-            while (index < times.Count && times[index] < time) index++;
-            times.Insert(index, time);
-            values.Insert(index, value);
-            return index;
-        }
-
-        // The value at a time: linear between keys, the end values outside them, 0 with no keys.
         public float Evaluate(float time)
         {
-            if (times.Count == 0) return 0f;
-            if (time <= times[0]) return values[0];
-            int last = times.Count - 1;
-            if (time >= times[last]) return values[last];
-            int i = 1;
-            while (times[i] < time) i++;
-            float span = times[i] - times[i - 1];
-            float t = span > 0f ? (time - times[i - 1]) / span : 1f;
-            return values[i - 1] + (values[i] - values[i - 1]) * t;
+            return 0f;
         }
     }
 }

@@ -41,11 +41,6 @@ namespace UnityEngine.Events
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
         }
 
-        public int GetPersistentEventCount()
-        {
-            return persistentCalls.Count;
-        }
-
         public abstract void RemoveAllListeners();
 
         protected void InvokePersistent(object[] dynamicArguments)

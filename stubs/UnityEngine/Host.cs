@@ -72,7 +72,7 @@ namespace UnityEngine
 
         public static void ReleaseKey(KeyCode key)
         {
-            if (Input.held.Remove(key)) Input.released.Add(key);
+            Input.held.Remove(key);
         }
 
         public static void ClickMouse(Vector3 position)

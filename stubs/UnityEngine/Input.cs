@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static bool mouseDown;
         internal static Vector3 mouse;
@@ -50,11 +49,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key)
         {
             return pressed.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return released.Contains(key);
         }
 
         public static bool GetMouseButtonDown(int button)
@@ -85,7 +79,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             pressed.Clear();
-            released.Clear();
             mouseDown = false;
             frameTouches = new Touch[0];
         }
