@@ -594,7 +594,7 @@ public class GameManager : MonoBehaviour
                     carGui.ShowCarGUI(false);
                 }
                 Item item = tmp.item;
-                Inventory.instance.Remove(item);
+                Inventory.instance.Remove(item, true);
 
                 CollectedItems.Remove(g);
 
@@ -633,7 +633,7 @@ public class GameManager : MonoBehaviour
             {
                 guiManager.btnShoot.gameObject.SetActive(false);
                 Item item = tmp.item;
-                Inventory.instance.Remove(item);
+                Inventory.instance.Remove(item, true);
 
                 CollectedItems.Remove(g);
 

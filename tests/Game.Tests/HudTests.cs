@@ -144,23 +144,25 @@ namespace Game.Tests
         public void G5_DropPushesTheItemOutAndAHeldThrowIsStronger()
         {
             Play play = Play.Level();
-            Take(play, "Toothbrush");
-            play.Do("key G", "frames 2");
+            Take(play, "DollHead", "Toothbrush");
+            play.Do("click " + Slot + "[0]/item0", "down " + Hud + "btnDrop", "wait 1");
+            Assert.Contains("slider " + Hud + "forceSlider", play.Screen);
+            Assert.True(Play.Find(Hud + "forceSlider").GetComponent<Slider>().value > 5);
+            play.Do("up " + Hud + "btnDrop", "frames 2");
+            Assert.Contains("inventory Toothbrush\nin hand nothing\n", play.Screen);
+            Rigidbody thrown = Play.Find("DollHead").GetComponent<Rigidbody>();
+            Assert.NotNull(thrown.GetComponent<ThrowableOnClown>());
+            float thrust = -thrown.velocity.z;
+            play.Do("click " + Slot + "[1]/item1", "key G", "frames 2");
             Assert.Contains("inventory \nin hand nothing\n", play.Screen);
             Assert.DoesNotContain("btnDrop", play.Screen);
+            Assert.False(play.Logged("Exception"));
             Rigidbody dropped = Play.Find("Toothbrush").GetComponent<Rigidbody>();
             Assert.Null(dropped.transform.parent);
             Assert.False(dropped.isKinematic);
             float push = -dropped.velocity.z;
             Assert.True(push > 0.5f);
-            Take(play, "DollHead");
-            play.Do("down " + Hud + "btnDrop", "wait 1");
-            Assert.Contains("slider " + Hud + "forceSlider", play.Screen);
-            Assert.True(Play.Find(Hud + "forceSlider").GetComponent<Slider>().value > 5);
-            play.Do("up " + Hud + "btnDrop", "frames 2");
-            Rigidbody thrown = Play.Find("DollHead").GetComponent<Rigidbody>();
-            Assert.True(-thrown.velocity.z > 5 * push);
-            Assert.NotNull(thrown.GetComponent<ThrowableOnClown>());
+            Assert.True(thrust > 5 * push);
         }
 
         [Fact]
