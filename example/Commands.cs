@@ -32,10 +32,11 @@ namespace Example
                     case "hold": return Input(() => Host.HoldKey(Key(words[1])));
                     case "release": return Input(() => Host.ReleaseKey(Key(words[1])));
                     case "mouse": return Input(() => Host.ClickMouse(new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0)));
-                    case "axis": return Input(() => Host.SetAxis(words[1], Number(words[2])));
+                    case "axis": return Input(() => Host.SetAxis(string.Join(" ", words, 1, words.Length - 2), Number(words[words.Length - 1])));
                     case "touch": return Touch(words);
                     case "goto": return Goto(words);
                     case "look": return Look(rest);
+                    case "pause": return Input(() => Host.Pause(words[1] == "on"));
                     case "wait": Host.Run(Number(words[1])); return "";
                     case "frames": for (int i = 0; i < int.Parse(words[1]); i++) Host.Frame(); return "";
                     case "scene": Host.LoadScene(int.Parse(words[1])); Host.Frame(); return "";
@@ -129,6 +130,22 @@ namespace Example
             return new PointerEventData { position = target.transform.position };
         }
 
+        // Each handler gets the event; one that throws is logged and the rest go on, as Unity's event system does.
+        static void Send<T>(IEnumerable<T> handlers, Action<T> send)
+        {
+            foreach (T h in handlers)
+            {
+                try
+                {
+                    send(h);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
         // The first object from the target up that handles the event gets it, as Unity's event system does.
         static GameObject Handler<T>(GameObject target, Func<GameObject, bool> alsoStopsAt = null)
         {
@@ -153,7 +170,7 @@ namespace Example
             GameObject pressed = PointerDown(target, data);
             if (pressed != null)
             {
-                foreach (IPointerUpHandler h in pressed.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+                Send(pressed.GetComponents<IPointerUpHandler>(), h => h.OnPointerUp(data));
             }
             GameObject clicked = Handler<IPointerClickHandler>(target, g => g.GetComponent<Button>() != null);
             string result = "";
@@ -162,10 +179,10 @@ namespace Example
                 Button button = clicked.GetComponent<Button>();
                 if (button != null)
                 {
-                    if (button.enabled && button.interactable && clicked.activeInHierarchy) button.onClick.Invoke();
+                    if (button.enabled && button.interactable && clicked.activeInHierarchy) Send(new[] { button }, b => b.onClick.Invoke());
                     else result = path + " cannot be clicked now\n";
                 }
-                foreach (IPointerClickHandler h in clicked.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+                Send(clicked.GetComponents<IPointerClickHandler>(), h => h.OnPointerClick(data));
             }
             Host.Frame();
             return result;
@@ -176,7 +193,7 @@ namespace Example
             GameObject pressed = Handler<IPointerDownHandler>(target, g => g.GetComponent<Selectable>() != null);
             if (pressed != null)
             {
-                foreach (IPointerDownHandler h in pressed.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+                Send(pressed.GetComponents<IPointerDownHandler>(), h => h.OnPointerDown(data));
             }
             return pressed;
         }
@@ -194,7 +211,7 @@ namespace Example
                 GameObject pressed = Handler<IPointerUpHandler>(target, g => g.GetComponent<Selectable>() != null);
                 if (pressed != null)
                 {
-                    foreach (IPointerUpHandler h in pressed.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+                    Send(pressed.GetComponents<IPointerUpHandler>(), h => h.OnPointerUp(data));
                 }
             }
             Host.Frame();
@@ -207,15 +224,15 @@ namespace Example
             GameObject dragged = Handler<IDragHandler>(source) ?? Handler<IBeginDragHandler>(source);
             if (dragged == null) return from + " cannot be dragged\n";
             PointerEventData data = new PointerEventData { position = source.transform.position, pointerDrag = dragged };
-            foreach (IBeginDragHandler h in dragged.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
+            Send(dragged.GetComponents<IBeginDragHandler>(), h => h.OnBeginDrag(data));
             data.position = target.transform.position;
-            foreach (IDragHandler h in dragged.GetComponents<IDragHandler>()) h.OnDrag(data);
+            Send(dragged.GetComponents<IDragHandler>(), h => h.OnDrag(data));
             GameObject dropped = Handler<IDropHandler>(target);
             if (dropped != null)
             {
-                foreach (IDropHandler h in dropped.GetComponents<IDropHandler>()) h.OnDrop(data);
+                Send(dropped.GetComponents<IDropHandler>(), h => h.OnDrop(data));
             }
-            foreach (IEndDragHandler h in dragged.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+            Send(dragged.GetComponents<IEndDragHandler>(), h => h.OnEndDrag(data));
             Host.Frame();
             return "";
         }
@@ -243,11 +260,11 @@ namespace Example
             PointerEventData data = new PointerEventData { position = touch.position };
             if (touch.phase == TouchPhase.Began)
             {
-                foreach (IPointerDownHandler h in UnderTouch<IPointerDownHandler>(touch.position)) h.OnPointerDown(data);
+                Send(UnderTouch<IPointerDownHandler>(touch.position), h => h.OnPointerDown(data));
             }
             else if (touch.phase == TouchPhase.Ended)
             {
-                foreach (IPointerUpHandler h in UnderTouch<IPointerUpHandler>(touch.position)) h.OnPointerUp(data);
+                Send(UnderTouch<IPointerUpHandler>(touch.position), h => h.OnPointerUp(data));
             }
             Host.Frame();
             return "";
@@ -266,8 +283,10 @@ namespace Example
 
         static string Goto(string[] words)
         {
-            GameObject target = FindObject(words[1]);
-            Vector3 offset = words.Length > 4 ? new Vector3(Number(words[2]), Number(words[3]), Number(words[4])) : Vector3.zero;
+            int n = words.Length;
+            bool hasOffset = n > 4 && words.Skip(n - 3).All(w => float.TryParse(w, NumberStyles.Float, Invariant, out _));
+            GameObject target = FindObject(string.Join(" ", words, 1, hasOffset ? n - 4 : n - 1));
+            Vector3 offset = hasOffset ? new Vector3(Number(words[n - 3]), Number(words[n - 2]), Number(words[n - 1])) : Vector3.zero;
             Player().transform.position = target.transform.position + offset;
             Host.Frame();
             return "";

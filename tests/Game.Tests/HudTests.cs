@@ -436,6 +436,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AThrowingTapIsListedInTheConsoleAndTheNextTapStillRuns()
+        {
+            Play play = new Play(0, "{\"IntroCinematicWatched\":1}");
+            play.Do("click Canvas/pnlMainMenu/pnlMain/btnPlay", "wait 1", "click " + Hud + "btnPause", "click " + Settings + "btnBackToMain", "click DebugConsole/Toggle");
+            Assert.True(play.Logged("Exception: NullReferenceException"));
+            Assert.Contains("NullReferenceException", Play.Find("DebugConsole/Console").transform.GetChild(0).GetComponent<Text>().text);
+        }
+
+        [Fact]
         public void G29_TimerCountsDownFromSixMinutesThenBackToTheMenu()
         {
             Play play = new Play(0, Watched);
@@ -599,6 +608,17 @@ namespace Game.Tests
             play.Do("touch began 1500 500", "touch moved 1520 510 20 10");
             Assert.Equal(yaw + 20 * 0.2f, player.eulerAngles.y, 1);
             Assert.NotEqual(0f, GameManager.instance.myCamera.transform.localEulerAngles.x);
+        }
+
+        [Fact]
+        public void G44_SendingTheAppToTheBackgroundDropsTheTouchInProgress()
+        {
+            Play play = Play.Level();
+            Transform player = Player().transform;
+            play.Do("touch began 1500 500", "touch moved 1520 510 20 10", "pause on");
+            float yaw = player.eulerAngles.y;
+            play.Do("touch moved 1540 520 20 10");
+            Assert.Equal(yaw, player.eulerAngles.y);
         }
 
         [Fact]
