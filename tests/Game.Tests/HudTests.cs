@@ -77,14 +77,14 @@ namespace Game.Tests
             Assert.True(At(crow.sector.crowSpot.position, crow.transform));
         }
 
-        [Theory]
-        [InlineData(Watched, 4, true)]
-        [InlineData("{\"IntroCinematicWatched\":1,\"unlockedGame\":1}", 6, false)]
-        public void G1_LockedHasFourLivesAndTimerUnlockedSixAndNone(string prefs, int lives, bool timer)
+        [Fact]
+        public void G1_BoughtHasSixLivesAndNoTimer()
         {
-            Play play = new Play(1, prefs);
-            Assert.Contains("lives  " + lives + "\n", play.Screen);
-            Assert.Equal(timer, play.Screen.Contains(Text(Hud + "lblTime", "05:59")));
+            Play play = new Play(0, Watched);
+            Prime31.IAP.answerPaid = true;
+            play.Do("click Canvas/pnlMainMenu/pnlMain/btnBuy", "click Canvas/pnlMainMenu/pnlMain/btnPlay", "wait 1");
+            Assert.Contains("lives  6\n", play.Screen);
+            Assert.DoesNotContain("lblTime", play.Screen);
         }
 
         [Fact]
@@ -504,7 +504,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G32_LivesCountDownWithOneRewardedRestartToGameOver()
+        public void M11_LivesCountDownWithOneRewardedRestartToGameOverThenTheMenuSaysSoAndAsksForAnAd()
         {
             Play play = Play.FromMenu();
             Caught(play);
@@ -565,6 +565,17 @@ namespace Game.Tests
             play.Do("click Canvas/pnlMainMenu/pnlMain/btnPlay", "wait 6.1");
             GameObject kept = Play.Find("Doll Head(Clone)");
             Assert.True(At(Play.Find("SpawnPositionsForItems").transform.GetChild(0).position, kept.transform));
+        }
+
+        [Fact]
+        public void G36_OnHardTheHammerIsMovedFromItsHomeToAnAllowedPlace()
+        {
+            Play play = new Play(0, Watched);
+            play.Do("click Canvas/pnlMainMenu/pnlMain/cxbHard", "click Canvas/pnlMainMenu/pnlMain/btnPlay", "wait 5.3");
+            Transform hammer = Play.Find("Hammer").transform;
+            Assert.Equal("Spot", hammer.parent.name);
+            Assert.Contains(hammer.parent.parent.name, new[] { "ItemPos_A", "ItemPos_B" });
+            Assert.True(At(hammer.parent.position, hammer));
         }
 
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Scene 0: the main menu (jobs M1-M13).
+    // Scene 0: the main menu (jobs M1-M13; M11, reached by losing every life, is tested in HudTests).
     public class MenuTests
     {
         const string Main = "Canvas/pnlMainMenu/pnlMain/";
@@ -33,7 +33,9 @@ namespace Game.Tests
         [Fact]
         public void M1_SavedDifficultyAndUnlockedGameAreShownAtStart()
         {
-            Play play = new Play(prefs: "{\"Difficulty\":1,\"unlockedGame\":1}");
+            Play play = new Play(prefs: "{\"Difficulty\":1}");
+            Prime31.IAP.answerPaid = true;
+            play.Do("click " + Main + "btnBuy", "scene 0");
             Assert.True(Checked("cxbHard"));
             Assert.False(Checked("cxbNormal"));
             Assert.DoesNotContain("btnBuy", play.Screen);
@@ -161,16 +163,6 @@ namespace Game.Tests
             Play play = new Play();
             Assert.True(play.Logged("Product list received"));
             Assert.True(play.Logged("sku_item_unlock"));
-        }
-
-        [Fact]
-        public void M11_MenuAfterFiveLostLivesShowsTheMessageAndAsksForAnAd()
-        {
-            Play play = new Play();
-            Constants.FROM_GAME = GameState.fromFiveLives;
-            play.Do("scene 0");
-            Assert.Contains("\"You didn't accomplish search in 5 tries\"", play.Screen);
-            Assert.True(play.Logged("HandleInterstitialLoaded"));
         }
 
         [Fact]

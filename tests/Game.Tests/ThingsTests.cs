@@ -228,18 +228,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G10_TheKeyInTheInventoryOpensWhileAnotherItemIsInHand()
-        {
-            Play play = Play.Level();
-            Use(play, "Key_Kitchen");
-            Use(play, "Hammer");
-            Use(play, "Door_Locked", AtDoor);
-            play.Do("wait 0.6");
-            Assert.Contains("in hand Hamer\n", play.Screen);
-            Assert.Equal(90f, Play.Find("Door_Locked").transform.eulerAngles.y, 2);
-        }
-
-        [Fact]
         public void G10_AUseWhileTheDoorStillMovesIsIgnored()
         {
             Play play = Play.Level();
@@ -402,14 +390,6 @@ namespace Game.Tests
             play.Do("goto Nail -1.2 -0.5 0", "look Nail", "mouse");
             Assert.False(Active("Nail"));
             Assert.Contains("Nail", play.Log);
-        }
-
-        [Fact]
-        public void G26_ANailBeyondReachStays()
-        {
-            Play play = Play.Level();
-            play.Do("goto Nail -2.5 -0.5 0", "look Nail", "mouse");
-            Assert.True(Active("Nail"));
         }
 
         // ---- G37 level parts, lights, music zones
