@@ -1,7 +1,7 @@
 // Stand-in for Unity's animation: AnimationClip (a name, a length and timed events), the legacy
 // Animation component (plays a clip it was given and fires its events on time), Animator (keeps its
 // parameters and look-at settings; clips the host ties to parameter values play and fire their
-// events the same way) and AnimationCurve (linear between keys). Nothing is moved or posed here:
+// events the same way) and AnimationCurve (no keys: 0 everywhere). Nothing is moved or posed here:
 // only the timing and the events the scripts rely on.
 using System;
 using System.Collections.Generic;
