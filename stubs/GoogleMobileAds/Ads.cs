@@ -40,8 +40,7 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition
     {
-        Top,
-        Bottom
+        Top
     }
 
     public class AdFailedToLoadEventArgs : EventArgs

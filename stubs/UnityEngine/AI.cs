@@ -35,11 +35,6 @@ namespace UnityEngine.AI
     {
         internal Vector3 start, end;
 
-        public Vector3 startPos
-        {
-            get { return start; }
-        }
-
         public Vector3 endPos
         {
             get { return end; }
@@ -196,17 +191,12 @@ namespace UnityEngine.AI
     public enum NavMeshBuildSourceShape
     {
         Mesh = 0,
-        Terrain = 1,
-        Box = 2,
-        Sphere = 3,
-        Capsule = 4,
-        ModifierBox = 5
+        Terrain = 1
     }
 
     public struct NavMeshBuildSource
     {
         Matrix4x4 transformValue;
-        Vector3 sizeValue;
         NavMeshBuildSourceShape shapeValue;
         int areaValue;
         Object sourceObjectValue;
@@ -215,12 +205,6 @@ namespace UnityEngine.AI
         {
             get { return transformValue; }
             set { transformValue = value; }
-        }
-
-        public Vector3 size
-        {
-            get { return sizeValue; }
-            set { sizeValue = value; }
         }
 
         public NavMeshBuildSourceShape shape

@@ -201,7 +201,7 @@ namespace UnityEngine
         [NonSerialized] float lookAtWeight, lookAtBodyWeight, lookAtHeadWeight, lookAtEyesWeight, lookAtClampWeight;
         [NonSerialized] ClipPlayback playing;
 
-        // host: when the parameter is set to this value (SetTrigger: any), the clip starts.
+        // host: when the parameter is set to this value, the clip starts.
         public void AddStateClip(string parameter, object value, AnimationClip clip)
         {
             stateClips.Add(new StateClip { parameter = parameter, value = value, clip = clip });
@@ -237,24 +237,6 @@ namespace UnityEngine
         public int GetInteger(string name)
         {
             return ints.TryGetValue(name, out int value) ? value : 0;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            floats[name] = value;
-            Enter(name, value, false);
-        }
-
-        public float GetFloat(string name)
-        {
-            return floats.TryGetValue(name, out float value) ? value : 0f;
-        }
-
-        // A trigger stays set until a clip tied to it starts.
-        public void SetTrigger(string name)
-        {
-            bools[name] = true;
-            if (Enter(name, true, true)) bools[name] = false;
         }
 
         public void SetLookAtPosition(Vector3 lookAtPosition)

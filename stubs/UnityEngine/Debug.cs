@@ -8,7 +8,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception
@@ -17,15 +16,12 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
     public enum ThreadPriority
     {
-        Low,
         BelowNormal,
-        Normal,
         High
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEvent: runtime listeners (AddListener, RemoveListener,
+// Stand-in for Unity's UnityEvent: runtime listeners (AddListener,
 // RemoveAllListeners) kept apart from persistent calls, the calls a designer sets in the inspector,
 // which the host adds and which RemoveAllListeners leaves in place. Invoke runs the persistent
 // calls first, then the runtime listeners.
@@ -78,11 +78,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
         public override void RemoveAllListeners()
         {
             listeners.Clear();
@@ -103,11 +98,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.Remove(call);
         }
 
         public override void RemoveAllListeners()

@@ -13,8 +13,7 @@ namespace UnityEngine
     {
         Discrete,
         Continuous,
-        ContinuousDynamic,
-        ContinuousSpeculative
+        ContinuousDynamic
     }
 
     public class Collider : Component

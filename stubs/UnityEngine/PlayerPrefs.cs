@@ -94,12 +94,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
         public static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));

@@ -6,8 +6,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
@@ -29,11 +28,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene()
         {
             return Runtime.activeScene;
-        }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            Runtime.RequestScene(sceneBuildIndex);
         }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
