@@ -438,7 +438,7 @@ namespace Game.Tests
         [Fact]
         public void AThrowingTapIsListedInTheConsoleAndTheNextTapStillRuns()
         {
-            Play play = new Play(0, "{\"IntroCinematicWatched\":1}");
+            Play play = new Play(0, Watched);
             play.Do("click Canvas/pnlMainMenu/pnlMain/btnPlay", "wait 1", "click " + Hud + "btnPause", "click " + Settings + "btnBackToMain", "click DebugConsole/Toggle");
             Assert.True(play.Logged("Exception: NullReferenceException"));
             Assert.Contains("NullReferenceException", Play.Find("DebugConsole/Console").transform.GetChild(0).GetComponent<Text>().text);
@@ -568,6 +568,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void G35_AnItemTakenBackOutOfTheHouseIsNoLongerKept()
+        {
+            Play play = Play.FromMenu("{\"IntroCinematicWatched\":1,\"DroppedItemsInMyHouse\":\"[{\\\"ID\\\":2,\\\"NameStatic\\\":\\\"Doll Head\\\"}]\"}");
+            Take(play, "Slot0");
+            Assert.Contains("inventory Doll Head\n", play.Screen);
+            play.Do("click " + Hud + "btnPause", "click " + Settings + "btnBackToMain");
+            Assert.False(PlayerPrefs.HasKey("DroppedItemsInMyHouse"));
+        }
+
+        [Fact]
         public void G36_OnHardTheHammerIsMovedFromItsHomeToAnAllowedPlace()
         {
             Play play = new Play(0, Watched);
@@ -576,16 +586,6 @@ namespace Game.Tests
             Assert.Equal("Spot", hammer.parent.name);
             Assert.Contains(hammer.parent.parent.name, new[] { "ItemPos_A", "ItemPos_B" });
             Assert.True(At(hammer.parent.position, hammer));
-        }
-
-        [Fact]
-        public void G35_AnItemTakenBackOutOfTheHouseIsNoLongerKept()
-        {
-            Play play = Play.FromMenu("{\"IntroCinematicWatched\":1,\"DroppedItemsInMyHouse\":\"[{\\\"ID\\\":2,\\\"NameStatic\\\":\\\"Doll Head\\\"}]\"}");
-            Take(play, "Slot0");
-            Assert.Contains("inventory Doll Head\n", play.Screen);
-            play.Do("click " + Hud + "btnPause", "click " + Settings + "btnBackToMain");
-            Assert.False(PlayerPrefs.HasKey("DroppedItemsInMyHouse"));
         }
 
         [Fact]
