@@ -1524,12 +1524,13 @@ public class BotClown : MonoBehaviour, BotInterface
     {
         if (tmpEnvirro != this.enviroment)
         {
+            this.enviroment = tmpEnvirro;
             ChangeSpeed();
         }
     }
     private void ChangeSpeed()
     {
-        if (this.enviroment == Enviroment.inside)
+        if (this.enviroment == Enviroment.outside)
         {
             if (this.clownLogicState == StateOfClown.inMove || this.clownLogicState == StateOfClown.inPoint)
             {

@@ -169,7 +169,8 @@ namespace Game.Tests
             Assert.Equal(StateOfClown.inMove, clown.clownLogicState);
             Assert.Equal(1, clown.CurrentPoint);
             Assert.True(Flat(clown.agent.destination, Play.Find("Living_P1").transform.position) < 0.01f);
-            Assert.True(Until(play, () => clown.clownLogicState == StateOfClown.inPoint && clown.CurrentPoint == 2, 10));
+            Assert.Equal(1.3f, clown.agent.speed);
+            Assert.True(Until(play, () => clown.clownLogicState == StateOfClown.inPoint && clown.CurrentPoint == 2, 14));
             Assert.True(Flat(clown.transform.position, Play.Find("Living_P2").transform.position) < 0.3f);
             Assert.True(Until(play, () => clown.CurrentSektor.name != "Sektor_Living", 8));
             Assert.Equal(StateOfClown.inMove, clown.clownLogicState);
