@@ -35,7 +35,7 @@ public class Connector : Point
                 crossOver.SetActive(value);
                 if(myConnectorPair != null)
                 {
-                    myConnectorPair.LockedPass = value;
+                    myConnectorPair.SetConnectorPairValue(value);
                 }
                 else
                 {
