@@ -829,13 +829,16 @@ public class BotDino : MonoBehaviour, BotInterface
     {
         if (GameManager.instance.playerSector == Room.none)
         {
-            CurrentSektor = mySektors[Random.Range(0, mySektors.Length - 1)];
+            CurrentSektor = mySektors[Random.Range(0, mySektors.Length)];
         }
         else if (GameManager.instance.playerSector == CurrentSektor.room)
         {
             var tempSektor = new List<Sektor>(mySektors);
-            tempSektor.Remove(tempSektor.FirstOrDefault(g => g.room == CurrentSektor.room));
-            CurrentSektor = tempSektor[Random.Range(0, mySektors.Length - 1)];
+            if (tempSektor.Count > 1)
+            {
+                tempSektor.Remove(tempSektor.FirstOrDefault(g => g.room == CurrentSektor.room));
+            }
+            CurrentSektor = tempSektor[Random.Range(0, tempSektor.Count)];
         }
         else
         {
@@ -862,7 +865,7 @@ public class BotDino : MonoBehaviour, BotInterface
 
         var currentSector = mySektors.FirstOrDefault(g => g == currentSectorConn);
         var routine = currentSector.allRoutinesForSector;
-        var tempRoutine = routine[Random.Range(0, routine.Length - 1)];
+        var tempRoutine = routine[Random.Range(0, routine.Length)];
         var pointToReturn = 0;
         var dist = 100f;
         for (var i = 0; i < tempRoutine.points.Length; i++)
@@ -884,9 +887,9 @@ public class BotDino : MonoBehaviour, BotInterface
                 tempSektor.Remove(toRemove);
             }
 
-            CurrentSektor = tempSektor[Random.Range(0, tempSektor.Count - 1)];
+            CurrentSektor = tempSektor[Random.Range(0, tempSektor.Count)];
             routine = CurrentSektor.allRoutinesForSector;
-            tempRoutine = routine[Random.Range(0, routine.Length - 1)];
+            tempRoutine = routine[Random.Range(0, routine.Length)];
             CurrentRoutine = tempRoutine;
             CurrentPoint = 0;
             SetNextPointToGo();

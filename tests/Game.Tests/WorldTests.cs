@@ -370,7 +370,10 @@ namespace Game.Tests
             Assert.Equal(StateOfClown.inMove, triceratops.dinoState);
             Assert.Equal(StateOfClown.inMove, rex.dinoState);
             Assert.True(triceratops.transform.position.x > -3.5f);
-            play.Do("goto Yard_P1 0 1 0", "wait 0.2");
+            // At the yard's end it may draw its last sector: it draws the garage and walks to the garage's nearest point.
+            Assert.True(Until(play, () => triceratops.CurrentSektor.name == "Sektor_Garage", 20));
+            Assert.Equal(3, triceratops.CurrentPoint);
+            play.Do("goto Yard_P2 0 1 0", "wait 0.2");
             Assert.Equal(StateOfClown.inChase, triceratops.dinoState);
             Assert.True(Until(play, () => GameManager.instance.leftLives == 3, 8));
             Assert.Equal(StateOfClown.inPoint, triceratops.dinoState);
