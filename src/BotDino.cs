@@ -842,7 +842,7 @@ public class BotDino : MonoBehaviour, BotInterface
         }
         else
         {
-            CurrentSektor = mySektors.FirstOrDefault(g => g.room == CurrentSektor.room);
+            CurrentSektor = mySektors.FirstOrDefault(g => g.room == GameManager.instance.playerSector) ?? CurrentSektor;
         }
         InChaseRoutineCatch(CurrentSektor);
     }
