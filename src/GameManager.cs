@@ -374,9 +374,9 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        int numSector = UnityEngine.Random.Range(0, tmpSektors.Count - 1);
+        int numSector = UnityEngine.Random.Range(0, tmpSektors.Count);
         Routine[] sectorRoutine = tmpSektors[numSector].allRoutinesForSector;
-        Routine oneRoutine = sectorRoutine[UnityEngine.Random.Range(0, sectorRoutine.Length - 1)];
+        Routine oneRoutine = sectorRoutine[UnityEngine.Random.Range(0, sectorRoutine.Length)];
         int pointPos = 0;
 
         bot.CurrentSektor = tmpSektors[numSector];
@@ -676,7 +676,7 @@ public class GameManager : MonoBehaviour
         }
         Sektor sektorNow = allSectors.FirstOrDefault(g => g == currentSectorConn);
         Routine[] allR  = sektorNow.allRoutinesForSector;
-        int tmpRandom = UnityEngine.Random.Range(0, allR.Length - 1);
+        int tmpRandom = UnityEngine.Random.Range(0, allR.Length);
         Routine myRoutine = allR[tmpRandom];
         int index = 0;
         float distance = 100;
@@ -694,10 +694,10 @@ public class GameManager : MonoBehaviour
         {
             List<Sektor> tmp = new List<Sektor>(allSectors);
             tmp.Remove(tmp.FirstOrDefault(g=> g.room == sektorNow.room));
-            bot.CurrentSektor = tmp[UnityEngine.Random.Range(0, tmp.Count - 1)];
+            bot.CurrentSektor = tmp[UnityEngine.Random.Range(0, tmp.Count)];
 
             allR = bot.CurrentSektor.allRoutinesForSector;
-            myRoutine = allR[UnityEngine.Random.Range(0, allR.Length - 1)];
+            myRoutine = allR[UnityEngine.Random.Range(0, allR.Length)];
 
             bot.CurrentRoutine = myRoutine;
             bot.CurrentPoint = 0;
@@ -715,7 +715,7 @@ public class GameManager : MonoBehaviour
     {
         if(playerSector == Room.none)
         {
-            int random = UnityEngine.Random.Range(0, allSectors.Count - 1);
+            int random = UnityEngine.Random.Range(0, allSectors.Count);
             bot.CurrentSektor = allSectors[random];
         }
         else if( playerSector == bot.CurrentSektor.room)
