@@ -1454,7 +1454,7 @@ public class BotClown : MonoBehaviour, BotInterface
         {
             case AdditionalWork.brooming:
                 this.broom.SetActive(false);
-                agent.speed = 1;
+                ChangeSpeed();
                 break;
             default:
                 break;
