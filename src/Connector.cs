@@ -207,7 +207,7 @@ public class Connector : Point
             }
         }
 
-        return true;
+        return door;
     }
 
     //if change happened when clown is inside than make sure to open the door
