@@ -1175,7 +1175,7 @@ public class BotClown : MonoBehaviour, BotInterface
 
     void CheckSetDest(StateOfClown clownState)
     {
-        if ((this.clownLogicState == StateOfClown.inChase && clownState == StateOfClown.inChaseDontSee) || (this.clownLogicState == StateOfClown.inChaseDontSee && clownState == StateOfClown.inChase && clownState == StateOfClown.inStunned))
+        if ((this.clownLogicState == StateOfClown.inChase && clownState == StateOfClown.inChaseDontSee) || (this.clownLogicState == StateOfClown.inChaseDontSee && clownState == StateOfClown.inChase))
         {
         }
         else

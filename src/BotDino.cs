@@ -1405,7 +1405,7 @@ public class BotDino : MonoBehaviour, BotInterface
     private void CheckSetDest(StateOfClown clownState)
     {
         if ((dinoState == StateOfClown.inChase && clownState == StateOfClown.inChaseDontSee) ||
-            (dinoState == StateOfClown.inChaseDontSee && clownState == StateOfClown.inChase && clownState == StateOfClown.inStunned))
+            (dinoState == StateOfClown.inChaseDontSee && clownState == StateOfClown.inChase))
         {
             return;
         }
