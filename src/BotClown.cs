@@ -1175,7 +1175,7 @@ public class BotClown : MonoBehaviour, BotInterface
 
     void CheckSetDest(StateOfClown clownState)
     {
-        if ((this.clownLogicState == StateOfClown.inChase && clownState == StateOfClown.inChaseDontSee) || (this.clownLogicState == StateOfClown.inChaseDontSee && clownState == StateOfClown.inChase && clownState == StateOfClown.inStunned))
+        if ((this.clownLogicState == StateOfClown.inChase && clownState == StateOfClown.inChaseDontSee) || (this.clownLogicState == StateOfClown.inChaseDontSee && clownState == StateOfClown.inChase))
         {
         }
         else
@@ -1454,7 +1454,7 @@ public class BotClown : MonoBehaviour, BotInterface
         {
             case AdditionalWork.brooming:
                 this.broom.SetActive(false);
-                agent.speed = 1;
+                ChangeSpeed();
                 break;
             default:
                 break;
@@ -1524,12 +1524,13 @@ public class BotClown : MonoBehaviour, BotInterface
     {
         if (tmpEnvirro != this.enviroment)
         {
+            this.enviroment = tmpEnvirro;
             ChangeSpeed();
         }
     }
     private void ChangeSpeed()
     {
-        if (this.enviroment == Enviroment.inside)
+        if (this.enviroment == Enviroment.outside)
         {
             if (this.clownLogicState == StateOfClown.inMove || this.clownLogicState == StateOfClown.inPoint)
             {

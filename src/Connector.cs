@@ -35,7 +35,7 @@ public class Connector : Point
                 crossOver.SetActive(value);
                 if(myConnectorPair != null)
                 {
-                    myConnectorPair.LockedPass = value;
+                    myConnectorPair.SetConnectorPairValue(value);
                 }
                 else
                 {
@@ -207,7 +207,7 @@ public class Connector : Point
             }
         }
 
-        return true;
+        return door;
     }
 
     //if change happened when clown is inside than make sure to open the door
