@@ -880,13 +880,13 @@ public class GUIManager : MonoBehaviour
         if (fade)
         {
             imgFadeOutColorRestart.a = 1f;
-            StopCoroutine(FadeOutRestart());
+            StopCoroutine("FadeOutRestart");
             imgBlackOut.gameObject.SetActive(fade);
-            StartCoroutine(FadeOutRestart());
+            StartCoroutine("FadeOutRestart");
         }
         else
         {
-            StopCoroutine(FadeOutRestart());
+            StopCoroutine("FadeOutRestart");
 
             imgFadeOutColorRestart.a = 0f;
         }
@@ -954,7 +954,7 @@ public class GUIManager : MonoBehaviour
                 if (sColor < 0.2f)
                 {
                     sColor = 0f;
-                    StopCoroutine(FadeOutRestart());
+                    StopCoroutine("FadeOutRestart");
                     imgBloodScreen.gameObject.SetActive(false);
                     inFadeOutRestart = false;
                     imgBlackOut.gameObject.SetActive(false);

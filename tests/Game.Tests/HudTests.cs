@@ -501,6 +501,8 @@ namespace Game.Tests
             Assert.True(Controller().m_canMove);
             Assert.DoesNotContain("BloodScreen", play.Screen);
             Assert.Equal(StateOfClown.inMove, ((BotClown)GameManager.instance.bot).clownLogicState);
+            Caught(play);
+            Assert.Contains("image  " + Hud + "BloodScreen\n", play.Screen);
         }
 
         [Fact]
