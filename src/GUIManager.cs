@@ -634,10 +634,7 @@ public class GUIManager : MonoBehaviour
 
             placeForModel.parent.gameObject.SetActive(false);
 
-            if (unParent)
-            {
-                usedSlots.Remove(iSlot);
-            }
+            usedSlots.Remove(iSlot);
 
             if (placeForModel != null)
             {
