@@ -1083,7 +1083,8 @@ public class GUIManager : MonoBehaviour
 
         yield return new WaitForSeconds(10);
 
-        StartStopAdsHeartTimer(true,hearthDefaultTimer);
+        if (canAdsHearthRun)
+            StartStopAdsHeartTimer(true,hearthDefaultTimer);
     }
 
     public void StartStopAdsHeartTimer(bool flag, float delay)
