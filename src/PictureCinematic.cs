@@ -73,6 +73,11 @@ public class PictureCinematic : MonoBehaviour
         imageCounter++;
         yield return new WaitForSeconds(shortWaitingTime);
 
+        if (tmpList.Count <= 1)
+        {
+            StartCoroutine("FadeOut");
+            yield break;
+        }
         newColor = placeForImage[1].color;
         rt = placeForImage[1].GetComponent<RectTransform>();
         placeForImage[1].sprite = tmpList[1];
@@ -88,6 +93,11 @@ public class PictureCinematic : MonoBehaviour
         imageCounter++;
         yield return new WaitForSeconds(shortWaitingTime);
 
+        if (tmpList.Count <= 2)
+        {
+            StartCoroutine("FadeOut");
+            yield break;
+        }
         newColor = placeForImage[2].color;
         rt = placeForImage[2].GetComponent<RectTransform>();
         placeForImage[2].sprite = tmpList[2];
