@@ -68,11 +68,11 @@ public class Splash : MonoBehaviour
             if (transform.Find("Tip") != null)
             {
                 tip = transform.Find("Tip").GetComponent<Text>();
+                // With zero sizeDelta the tip's rectangle is exactly the area between its anchors.
+                RectTransform t = tip.GetComponent<RectTransform>();
+                t.anchoredPosition = Vector2.zero;
+                t.sizeDelta = Vector3.zero;
             }
-            // With zero sizeDelta the tip's rectangle is exactly the area between its anchors.
-            RectTransform t = tip.GetComponent<RectTransform>();
-            t.anchoredPosition = Vector2.zero;
-            t.sizeDelta = Vector3.zero;
             ConstructLoadingTips();
         }
 
@@ -301,7 +301,7 @@ public class Splash : MonoBehaviour
 
     void DisplayTip()
     {
-        tip.text = GetRandomTip();
+        if (tip != null) tip.text = GetRandomTip();
     }
 
     /// <summary>
