@@ -248,11 +248,12 @@ public class GUIMain : MonoBehaviour
 
     yield return new WaitForSeconds(1.0f);
 
-    while(timer > time)
+    while(timer > 0.0f)
     {
       timer = timer - Time.deltaTime;
       yield return new WaitForEndOfFrame();
-      lblNotificationColor.a = Mathf.Lerp(1.0f, 0.0f, timer / time);
+      lblNotificationColor.a = Mathf.Lerp(0.0f, 1.0f, timer / time);
+      lblNotificationGlobal.color = lblNotificationColor;
     }
 
     lblNotificationGlobal.text = string.Empty;

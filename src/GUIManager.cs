@@ -849,11 +849,11 @@ public class GUIManager : MonoBehaviour
         }
         yield return new WaitForSeconds(1f);
 
-        while (timer > time)
+        while (timer > 0)
         {
             timer -= Time.deltaTime;
             yield return new WaitForEndOfFrame();
-            lblNotificationColor.a = Mathf.Lerp(1, 0, timer / time);
+            lblNotificationColor.a = Mathf.Lerp(0, 1, timer / time);
             lblNotification.color = lblNotificationColor;
         }
         lblNotification.text = string.Empty;
@@ -987,11 +987,11 @@ public class GUIManager : MonoBehaviour
         }
         yield return new WaitForSeconds(1f);
 
-        while (timer > time)
+        while (timer > 0)
         {
             timer -= Time.deltaTime;
             yield return new WaitForEndOfFrame();
-            lblNotificationColor.a = Mathf.Lerp(1, 0, timer / time);
+            lblNotificationColor.a = Mathf.Lerp(0, 1, timer / time);
             lblNotificationGlobal.color = lblNotificationColor;
         }
         lblNotificationGlobal.text = string.Empty;
