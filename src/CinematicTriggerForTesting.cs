@@ -13,7 +13,7 @@ public class CinematicTriggerForTesting : MonoBehaviour
             switch (testCinematicHelperType)
             {
                 case TestCinematicHelperType.Intro:
-                    GameManager.instance.cinematicTrigger.name = "Intro";
+                    GameManager.instance.cinematicTrigger.cinematicName = "Intro";
                     GameManager.instance.cinematicTrigger.PlayCinematic();
                     BoxCollider bc = GetComponent<BoxCollider>();
                     bc.isTrigger = false;
