@@ -132,7 +132,7 @@ public class PictureCinematic_v2 : MonoBehaviour {
 
             int index = UnityEngine.Random.Range(0, startPositons.Count);
 
-            rt.localPosition = startPositons[index].position;
+            rt.position = startPositons[index].position;
 
             Vector3 startPos = rt.localPosition;
 
