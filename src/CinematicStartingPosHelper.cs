@@ -28,9 +28,9 @@ public class CinematicStartingPosHelper : MonoBehaviour
         {
             case StartingPosition.topLeft:
                 transform.position = canvas.position;
-                // topLeft offsets from the element's original position, which was read before the
-                // snap to the canvas, so that snap is replaced; an original (100,50) with
-                // sizeDelta (800,600) becomes (-700,650).
+                // topLeft re-reads the position after the snap, so its offset starts from the
+                // canvas: a canvas at (400,300) with sizeDelta (800,600) gives (-400,900).
+                itemPos = transform.position;
                 itemPos.x += -halfOfCanvas.x;
                 itemPos.y += halfOfCanvas.y;
                 transform.position = itemPos;
