@@ -321,13 +321,13 @@ public class Splash : MonoBehaviour
         {
             index = PlayerPrefs.GetInt("lastTip") + 1;
             if (index >= allTips.Count || index < 0) index = 0;
-
-            PlayerPrefs.SetInt("lastTip", index);
         }
 
         //it was not found
         if (index == -1)
             index = UnityEngine.Random.Range(0, allTips.Count);
+
+        PlayerPrefs.SetInt("lastTip", index);
 
         return allTips[index];
     }
