@@ -762,6 +762,7 @@ public class GameManager : MonoBehaviour
     {
         lblNotification.text = message;
         lblNotification.gameObject.SetActive(true);
+        CancelInvoke("HideNotification");
         Invoke("HideNotification", 5f);
     }
 
