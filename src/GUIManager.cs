@@ -634,10 +634,7 @@ public class GUIManager : MonoBehaviour
 
             placeForModel.parent.gameObject.SetActive(false);
 
-            if (unParent)
-            {
-                usedSlots.Remove(iSlot);
-            }
+            usedSlots.Remove(iSlot);
 
             if (placeForModel != null)
             {
@@ -852,11 +849,11 @@ public class GUIManager : MonoBehaviour
         }
         yield return new WaitForSeconds(1f);
 
-        while (timer > time)
+        while (timer > 0)
         {
             timer -= Time.deltaTime;
             yield return new WaitForEndOfFrame();
-            lblNotificationColor.a = Mathf.Lerp(1, 0, timer / time);
+            lblNotificationColor.a = Mathf.Lerp(0, 1, timer / time);
             lblNotification.color = lblNotificationColor;
         }
         lblNotification.text = string.Empty;
@@ -880,13 +877,13 @@ public class GUIManager : MonoBehaviour
         if (fade)
         {
             imgFadeOutColorRestart.a = 1f;
-            StopCoroutine(FadeOutRestart());
+            StopCoroutine("FadeOutRestart");
             imgBlackOut.gameObject.SetActive(fade);
-            StartCoroutine(FadeOutRestart());
+            StartCoroutine("FadeOutRestart");
         }
         else
         {
-            StopCoroutine(FadeOutRestart());
+            StopCoroutine("FadeOutRestart");
 
             imgFadeOutColorRestart.a = 0f;
         }
@@ -954,7 +951,7 @@ public class GUIManager : MonoBehaviour
                 if (sColor < 0.2f)
                 {
                     sColor = 0f;
-                    StopCoroutine(FadeOutRestart());
+                    StopCoroutine("FadeOutRestart");
                     imgBloodScreen.gameObject.SetActive(false);
                     inFadeOutRestart = false;
                     imgBlackOut.gameObject.SetActive(false);
@@ -990,11 +987,11 @@ public class GUIManager : MonoBehaviour
         }
         yield return new WaitForSeconds(1f);
 
-        while (timer > time)
+        while (timer > 0)
         {
             timer -= Time.deltaTime;
             yield return new WaitForEndOfFrame();
-            lblNotificationColor.a = Mathf.Lerp(1, 0, timer / time);
+            lblNotificationColor.a = Mathf.Lerp(0, 1, timer / time);
             lblNotificationGlobal.color = lblNotificationColor;
         }
         lblNotificationGlobal.text = string.Empty;
@@ -1086,7 +1083,8 @@ public class GUIManager : MonoBehaviour
 
         yield return new WaitForSeconds(10);
 
-        StartStopAdsHeartTimer(true,hearthDefaultTimer);
+        if (canAdsHearthRun)
+            StartStopAdsHeartTimer(true,hearthDefaultTimer);
     }
 
     public void StartStopAdsHeartTimer(bool flag, float delay)
