@@ -470,7 +470,7 @@ public class InteractableItem : MonoBehaviour
     public bool HasCorrectItem(bool inHand)
     {
         bool hasTheItem = false;
-        if (GameManager.instance.itemInHand == null)
+        if (inHand && GameManager.instance.itemInHand == null)
         {
             return hasTheItem;
         }
@@ -514,7 +514,7 @@ public class InteractableItem : MonoBehaviour
     public bool HasCorrectItemGive(bool inHand)
     {
         bool hasTheItem = false;
-        if (GameManager.instance.itemInHand == null)
+        if (inHand && GameManager.instance.itemInHand == null)
         {
             return hasTheItem;
         }

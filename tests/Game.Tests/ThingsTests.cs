@@ -225,6 +225,13 @@ namespace Game.Tests
             play.Do("key E", "wait 0.6");
             Assert.Equal(0f, door.eulerAngles.y, 2);
             Assert.False(door.GetComponent<MovingInteractableItems>().open);
+            // The key only in the inventory, the hand empty: the door still opens.
+            Use(play, "Hammer");
+            play.Do("key G");
+            Use(play, "Door_Locked", AtDoor);
+            play.Do("wait 0.6");
+            Assert.Contains("inventory Kitchen key\nin hand nothing\n", play.Screen);
+            Assert.True(door.GetComponent<MovingInteractableItems>().open);
         }
 
         [Fact]
