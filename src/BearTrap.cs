@@ -23,9 +23,10 @@ public class BearTrap : MonoBehaviour
     {
         if (other.tag == "Player")
         {
-            playerController = other.GetComponent<FirstPersonController>();
-            if (playerController != null)
+            FirstPersonController controller = other.GetComponent<FirstPersonController>();
+            if (controller != null)
             {
+                playerController = controller;
                 playerController.m_canMove = false;
                 obstacle.CallAllarmCome();
                 Invoke("InvokeTurnOffTrap", 5f);

@@ -353,6 +353,11 @@ namespace Game.Tests
             Animator trap = Play.Find("BearTrap_Garage").GetComponent<Animator>();
             Assert.True(trap.GetBool("BearTrap"));
             Vector3 caught = PlayerAt;
+            // A second Player collider without a controller (a foot) steps in while he is held.
+            GameObject foot = new GameObject("Foot") { tag = "Player" };
+            foot.transform.SetParent(GameManager.instance.player.transform, false);
+            foot.transform.localPosition = new Vector3(0, -0.8f, 0);
+            foot.AddComponent<SphereCollider>();
             play.Do("axis Vertical 1", "wait 1");
             Assert.Equal(caught, PlayerAt);
             play.Do("wait 4.1");
