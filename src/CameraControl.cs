@@ -43,7 +43,7 @@ public class CameraControl : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 
     // Use this for initialization
     void Start () {
-        rotationYIncrement = Screen.width / Screen.height;
+        rotationYIncrement = (float)Screen.width / Screen.height;
         try
         {
             camera = Camera.main.transform;

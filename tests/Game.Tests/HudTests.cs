@@ -618,7 +618,7 @@ namespace Game.Tests
             float yaw = player.eulerAngles.y;
             play.Do("touch began 1500 500", "touch moved 1520 510 20 10");
             Assert.Equal(yaw + 20 * 0.2f, player.eulerAngles.y, 1);
-            Assert.NotEqual(0f, GameManager.instance.myCamera.transform.localEulerAngles.x);
+            Assert.Equal(360 - 10 * 0.2f * 1920 / 1080, GameManager.instance.myCamera.transform.localEulerAngles.x, 1);
         }
 
         [Fact]
