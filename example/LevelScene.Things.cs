@@ -482,7 +482,7 @@ namespace Example
             });
             oldDoor.unityEvent.AddPersistentListener(interactable, "Interact");
 
-            // A camera that shakes (and never stops: nothing ends it).
+            // A camera that shakes for a second, then rests at its place.
             GameObject shakeCam = Make.Go("ShakeCam", world, 24.5f, 2.8f, -7.5f);
             shakeCam.Add<Camera>(c => c.enabled = false);
             shakeCam.Add<CameraShake>(c =>

@@ -85,6 +85,7 @@ public class CameraShake : MonoBehaviour
             if (shakeDuration > 0)
             {
                 camTransform.localPosition = originalPos + Random.insideUnitSphere * shakeAmount;
+                shakeDuration -= Time.deltaTime * decreaseFactor;
             }
             else
             {

@@ -650,10 +650,13 @@ namespace Game.Tests
         {
             Play play = Play.Level();
             Transform cam = Play.Find("ShakeCam").transform;
+            cam.GetComponent<CameraShake>().ShakeChange(true);
             Vector3 first = cam.localPosition;
             play.Do("wait 0.1");
             Assert.NotEqual(first, cam.localPosition);
             Assert.True(Vector3.Distance(new Vector3(24.5f, 2.8f, -7.5f), cam.localPosition) <= 0.05f);
+            play.Do("wait 1");
+            Assert.Equal(new Vector3(24.5f, 2.8f, -7.5f), cam.localPosition);
         }
 
         [Fact]
