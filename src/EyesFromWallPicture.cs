@@ -28,7 +28,7 @@ public class EyesFromWallPicture : MonoBehaviour
                 Eyes.localPosition = Vector3.Lerp(leftLookBound, rightLookBound, (Mathf.Sin(speed * Time.time) + 1)/2);
             }
             
-            if (Eyes.localPosition.x >= rightLookBound.x)
+            if (!lookRight || Eyes.localPosition.x >= rightLookBound.x)
             {
                 lookRight = false;
 

@@ -536,6 +536,11 @@ namespace Game.Tests
             Vector3 left = eyes.localPosition;
             play.Do("wait 0.5");
             Assert.Equal(left, eyes.localPosition);
+            // Back in front past the moment (26.7 s) the eyes reach the right bound: they go on.
+            play.Do("goto EyePicture 0 -0.6 -2.4", "wait 21");
+            left = eyes.localPosition;
+            play.Do("wait 0.5");
+            Assert.NotEqual(left, eyes.localPosition);
         }
 
         [Fact]
