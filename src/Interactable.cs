@@ -130,6 +130,10 @@ public class Interactable : MonoBehaviour
     {
         anim.Play("Close");
         CanInteract = true;
+        if (!walkable && ObjectForWalk != null)
+        {
+            ObjectForWalk.SetActive(false);
+        }
     }
 
     // Update is called once per frame
