@@ -22,7 +22,10 @@ public class LightChild : MonoBehaviour
         {
             visible = onOrNot;
             gameObject.SetActive(visible);
-            lParent.ChangeChildLightState(this);
+            if (lParent != null)
+            {
+                lParent.ChangeChildLightState(this);
+            }
         }
     }
 }
