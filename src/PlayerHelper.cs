@@ -106,7 +106,7 @@ public class PlayerHelper : MonoBehaviour {
 			}
 		}
 
-		if (Input.GetKey(KeyCode.Escape) && GameManager.instance.KEY_HOLE_MODE) {
+		if (Input.GetKeyDown(KeyCode.Escape) && GameManager.instance.KEY_HOLE_MODE) {
 			BackToNormalView();
 		}
 	}

@@ -272,6 +272,9 @@ namespace Game.Tests
             Assert.False(Play.Find("Keyhole/keyhole/CamPos/KeyHoleCamera").activeSelf);
             Assert.True(Controller().m_canMove);
             Assert.DoesNotContain("btnBackFromKeyHole", play.Screen);
+            // Escape held half a second starts one return: the view entered again just after stays.
+            play.Do("key E", "wait 1.1", "hold Escape", "wait 0.5", "release Escape", "wait 0.6", "key E", "wait 1.1");
+            Assert.True(Play.Find("Keyhole/keyhole/CamPos/KeyHoleCamera").activeSelf);
         }
 
         [Fact]
