@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.AI;
 
 public class WindowLinkSleep : MonoBehaviour
 {
@@ -6,11 +7,11 @@ public class WindowLinkSleep : MonoBehaviour
     {
         if (other.tag == "Clown")
         {
-           transform.parent.gameObject.SetActive(false);
+           transform.parent.GetComponent<NavMeshLink>().enabled = false;
         }
         else if (other.tag == "Player")
         {
-            transform.parent.gameObject.SetActive(true);
+            transform.parent.GetComponent<NavMeshLink>().enabled = true;
         }
     }
 

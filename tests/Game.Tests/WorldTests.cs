@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityStandardAssets.Characters.FirstPerson;
 using Xunit;
 
@@ -96,6 +97,11 @@ namespace Game.Tests
             Sektor kitchen = Sector("Sektor_Kitchen");
             Assert.False(kitchen.sectorChangedAndWaiting);
             Assert.Equal(1, kitchen.sectorLevel);
+            // The clown came through the window's link, which sleeps until the player walks there.
+            NavMeshLink link = Play.Find("WindowLink_Kitchen").GetComponent<NavMeshLink>();
+            Assert.False(link.isActiveAndEnabled);
+            play.Do("goto LinkSleepTrigger", "frames 1");
+            Assert.True(link.isActiveAndEnabled);
         }
 
         [Fact]
