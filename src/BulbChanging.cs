@@ -43,7 +43,7 @@ public class BulbChanging : MonoBehaviour
         }
         Bulb.SetPositionAndRotation(GameManager.instance.player.GetComponent<PlayerHelper>().Arm.position, Quaternion.identity);
         Bulb.SetParent(transform, false);
-        GameManager.instance.player.GetComponent<PlayerHelper>().Arm.Rotate(Vector3.zero);
+        GameManager.instance.player.GetComponent<PlayerHelper>().Arm.Rotate(new Vector3(0, 0, -180));
         Bulb.localScale = new Vector3(0.43f, 0.43f, 0.43f);
         GameManager.instance.CollectedItems.Remove(Bulb.gameObject);
         GameManager.instance.ItemInUse = null;

@@ -393,6 +393,7 @@ namespace Game.Tests
             Assert.True(bulb.GetComponent<CapsuleCollider>().enabled);
             Assert.Equal(1, Play.Find("Grlo").GetComponent<BulbChanging>().BulbMounted);
             Assert.Contains("in hand nothing\n", play.Screen);
+            Assert.True(Play.Find("Hand").transform.localRotation == Quaternion.identity);
         }
 
         [Fact]
