@@ -127,11 +127,11 @@ public class CraftController : MonoBehaviour
     {
         if (CheckCraftState())
         {
-            for(int i = 0; i < placedItemsList.Count; i++)
+            for(int i = 0; i < requiredItemsList[idOfList].Count; i++)
             {
-                // Each placed ID is looked up in the inventory; if the consumed item is the one in
-                // hand, ItemInUse is cleared so the player no longer holds it.
-                Item itm = Inventory.instance.items.FirstOrDefault(x => x.ID == placedItemsList[i]);
+                // Each ID of the matched recipe is looked up in the inventory; if the consumed item
+                // is the one in hand, ItemInUse is cleared so the player no longer holds it.
+                Item itm = Inventory.instance.items.FirstOrDefault(x => x.ID == requiredItemsList[idOfList][i]);
 
                 if(GameManager.instance.itemInHand != null && GameManager.instance.itemInHand.ID == itm.ID)
                 {
@@ -140,12 +140,12 @@ public class CraftController : MonoBehaviour
 
                 Inventory.instance.Remove(itm, true);
             }
-            for(int i = 0; i < placedItemsList.Count; i++)
+            for(int i = 0; i < requiredItemsList[idOfList].Count; i++)
             {
                 // Finds the scene object for each consumed ID among the collected objects, all of
                 // which are read through InteractableItem, then hides it and drops it from the
                 // list.
-                GameObject itmGo = GameManager.instance.CollectedItems.FirstOrDefault(itm => itm.GetComponent<InteractableItem>().item.ID == placedItemsList[i]);
+                GameObject itmGo = GameManager.instance.CollectedItems.FirstOrDefault(itm => itm.GetComponent<InteractableItem>().item.ID == requiredItemsList[idOfList][i]);
 
                 if(itmGo != null)
                 {
@@ -153,13 +153,13 @@ public class CraftController : MonoBehaviour
                     GameManager.instance.CollectedItems.Remove(itmGo);
                 }
             }
-            // Stopping the coroutine by name first restarts the effect if an earlier craft's
-            // effect is still running.
-            StopCoroutine("CraftEffect");
-            StartCoroutine("CraftEffect");
-            // The list can be cleared right after starting the effect, because the reward depends
-            // only on idOfList.
-            placedItemsList.Clear();
+            // Each craft runs its own effect with its own recipe, so an earlier craft's effect that
+            // is still running still gives its reward.
+            StartCoroutine(CraftEffect(idOfList));
+            // The list can be emptied right after starting the effect, because the reward depends
+            // only on idOfList: placed items the recipe did not use go back to their slots.
+            placedItemsList.RemoveAll(requiredItemsList[idOfList].Contains);
+            SetPlacedItemsToStartPostion();
             HideCraftSlots();
             GUIManager.instance.DisplayMessage("That's it!");
             AudioManager.instance.PlayEffect("correct", false);
@@ -188,7 +188,7 @@ public class CraftController : MonoBehaviour
     /// one more second, then loads the prefab for idOfList from Resources and spawns it under
     /// placeForRewardModel.
     /// </summary>
-    IEnumerator CraftEffect ()
+    IEnumerator CraftEffect (int idOfList)
     {
         float timer = 0;
         float time = 5;

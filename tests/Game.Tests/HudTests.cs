@@ -318,7 +318,16 @@ namespace Game.Tests
             Assert.True(Play.Find("CraftMachine/Sparks").GetComponent<ParticleSystem>().isPlaying);
             Assert.False(Play.Find("Toothbrush").activeSelf);
             Assert.True(Controller().m_canMove);
+            // A second craft while the first still sparks, with the hammer placed too: the hammer
+            // is kept and goes back to its slot, and both rewards come.
+            Take(play, "BearGun", "BearPoison", "Hammer");
+            play.Do(Aim("CraftMachine", "-1.3 0.4 0", "key E"));
+            for (int i = 0; i < 3; i++) play.Do("drag " + Slot + "[" + i + "]/item" + i + " " + Craft + "craftSlot[" + i + "]");
+            play.Do("click " + Craft + "btnCraft");
+            Assert.Contains("inventory Hamer\n", play.Screen);
+            Assert.Equal(Slot + "/item2", Example.Screen.PathOf(Play.Find("item2").transform));
             play.Do("wait 7.5");
+            Assert.True(Play.Find("BearSleepGun(Clone)").activeSelf);
             GameObject reward = Play.Find("cetkica kljuc(Clone)");
             Vector3 place = Play.Find("CraftMachine/RewardPlace").transform.position - reward.transform.position;
             Assert.True(Mathf.Abs(place.x) + Mathf.Abs(place.z) < 0.01f);
