@@ -156,7 +156,7 @@ public class Inventory : MonoBehaviour
 
     private void InstanciateItems()
     {
-        if (itemsInMyHouse.Count < spawnPositionsForItems.Count)
+        if (itemsInMyHouse.Count <= spawnPositionsForItems.Count)
         {
             for (int i = 0; i < itemsInMyHouse.Count; i++)
             {

@@ -590,6 +590,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void G35_AsManyKeptItemsAsPlacesAreAllPlacedAgain()
+        {
+            string kept = string.Join(",", new[] { "Key", "Flashlight", "Doll Head", "Toothbrush", "Wire" }.Select(n => "{\\\"NameStatic\\\":\\\"" + n + "\\\"}"));
+            Play.FromMenu("{\"IntroCinematicWatched\":1,\"DroppedItemsInMyHouse\":\"[" + kept + "]\"}");
+            Assert.True(At(Play.Find("SpawnPositionsForItems").transform.GetChild(4).position, Play.Find("Wire(Clone)").transform));
+        }
+
+        [Fact]
         public void G36_OnHardTheHammerIsMovedFromItsHomeToAnAllowedPlace()
         {
             Play play = new Play(0, Watched);
