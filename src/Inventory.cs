@@ -35,7 +35,8 @@ public class Inventory : MonoBehaviour
 
         if (useSaveTriggerPart)
         {
-            Transform spawnTransform = GameObject.Find("SpawnPositionsForItems").transform;
+            GameObject spawnObject = GameObject.Find("SpawnPositionsForItems");
+            Transform spawnTransform = spawnObject != null ? spawnObject.transform : null;
 
             if (spawnTransform != null)
             {
