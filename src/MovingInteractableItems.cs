@@ -62,7 +62,7 @@ public class MovingInteractableItems : MonoBehaviour
                     while (timer < time)
                     {
                         timer += Time.deltaTime;
-                        transform.localPosition = Vector3.Slerp(startPosition, endPosition, timer / time);
+                        transform.localPosition = Vector3.Lerp(startPosition, endPosition, timer / time);
                         yield return new WaitForEndOfFrame();
                     }
                 }
@@ -71,7 +71,7 @@ public class MovingInteractableItems : MonoBehaviour
                     while (timer < time)
                     {
                         timer += Time.deltaTime;
-                        transform.localPosition = Vector3.Slerp(endPosition, startPosition, timer / time);
+                        transform.localPosition = Vector3.Lerp(endPosition, startPosition, timer / time);
                         yield return new WaitForEndOfFrame();
                     }
                 }
