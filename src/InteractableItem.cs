@@ -442,11 +442,13 @@ public class InteractableItem : MonoBehaviour
 
         while (timer < time)
         {
-            gmanager.ItemInUse.transform.position = Vector3.Slerp(startPos, transform.position, (timer / time));
+            gmanager.ItemInUse.transform.position = Vector3.Lerp(startPos, transform.position, (timer / time));
             gmanager.ItemInUse.transform.rotation = Quaternion.Slerp(startRot,transform.rotation, (timer / time));
             yield return new WaitForEndOfFrame();
             timer += Time.deltaTime;
         }
+        gmanager.ItemInUse.transform.position = transform.position;
+        gmanager.ItemInUse.transform.rotation = transform.rotation;
         gmanager.CollectedItems.Remove(gmanager.ItemInUse);
         Inventory.instance.Remove(gmanager.itemInHand, true);
         gmanager.SetDefaultOrWaterLayer(gmanager.ItemInUse, 0);
