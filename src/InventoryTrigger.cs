@@ -37,9 +37,9 @@ public class InventoryTrigger : MonoBehaviour
     {
         if (inventory.canChangeItemsList)
         {
-            if (other.transform.GetComponent<InteractableItem>())
+            if (other.transform.root.GetComponent<InteractableItem>())
             {
-                InteractableItem item = other.transform.GetComponent<InteractableItem>();
+                InteractableItem item = other.transform.root.GetComponent<InteractableItem>();
 
                 if (item.item != null)
                 {
