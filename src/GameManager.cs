@@ -445,7 +445,7 @@ public class GameManager : MonoBehaviour
     {        
         while (gameIsRuning)
         {
-            if(!myCamera.gameObject.activeInHierarchy)
+            while(gameIsRuning && !myCamera.gameObject.activeInHierarchy)
             {
                 yield return null;
             }
@@ -513,9 +513,10 @@ public class GameManager : MonoBehaviour
 
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                Debug.LogError("Nesto je puklo :D ");
+                Debug.LogError("Nesto je puklo :D " + e);
+                ResetTmpState();
             }
 
         }
