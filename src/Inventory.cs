@@ -35,7 +35,8 @@ public class Inventory : MonoBehaviour
 
         if (useSaveTriggerPart)
         {
-            Transform spawnTransform = GameObject.Find("SpawnPositionsForItems").transform;
+            GameObject spawnObject = GameObject.Find("SpawnPositionsForItems");
+            Transform spawnTransform = spawnObject != null ? spawnObject.transform : null;
 
             if (spawnTransform != null)
             {
@@ -156,7 +157,7 @@ public class Inventory : MonoBehaviour
 
     private void InstanciateItems()
     {
-        if (itemsInMyHouse.Count < spawnPositionsForItems.Count)
+        if (itemsInMyHouse.Count <= spawnPositionsForItems.Count)
         {
             for (int i = 0; i < itemsInMyHouse.Count; i++)
             {

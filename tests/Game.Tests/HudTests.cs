@@ -272,6 +272,9 @@ namespace Game.Tests
             Assert.False(Play.Find("Keyhole/keyhole/CamPos/KeyHoleCamera").activeSelf);
             Assert.True(Controller().m_canMove);
             Assert.DoesNotContain("btnBackFromKeyHole", play.Screen);
+            // Escape held half a second starts one return: the view entered again just after stays.
+            play.Do("key E", "wait 1.1", "hold Escape", "wait 0.5", "release Escape", "wait 0.6", "key E", "wait 1.1");
+            Assert.True(Play.Find("Keyhole/keyhole/CamPos/KeyHoleCamera").activeSelf);
         }
 
         [Fact]
@@ -315,7 +318,16 @@ namespace Game.Tests
             Assert.True(Play.Find("CraftMachine/Sparks").GetComponent<ParticleSystem>().isPlaying);
             Assert.False(Play.Find("Toothbrush").activeSelf);
             Assert.True(Controller().m_canMove);
+            // A second craft while the first still sparks, with the hammer placed too: the hammer
+            // is kept and goes back to its slot, and both rewards come.
+            Take(play, "BearGun", "BearPoison", "Hammer");
+            play.Do(Aim("CraftMachine", "-1.3 0.4 0", "key E"));
+            for (int i = 0; i < 3; i++) play.Do("drag " + Slot + "[" + i + "]/item" + i + " " + Craft + "craftSlot[" + i + "]");
+            play.Do("click " + Craft + "btnCraft");
+            Assert.Contains("inventory Hamer\n", play.Screen);
+            Assert.Equal(Slot + "/item2", Example.Screen.PathOf(Play.Find("item2").transform));
             play.Do("wait 7.5");
+            Assert.True(Play.Find("BearSleepGun(Clone)").activeSelf);
             GameObject reward = Play.Find("cetkica kljuc(Clone)");
             Vector3 place = Play.Find("CraftMachine/RewardPlace").transform.position - reward.transform.position;
             Assert.True(Mathf.Abs(place.x) + Mathf.Abs(place.z) < 0.01f);
@@ -580,6 +592,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void G35_AsManyKeptItemsAsPlacesAreAllPlacedAgain()
+        {
+            string kept = string.Join(",", new[] { "Key", "Flashlight", "Doll Head", "Toothbrush", "Wire" }.Select(n => "{\\\"NameStatic\\\":\\\"" + n + "\\\"}"));
+            Play.FromMenu("{\"IntroCinematicWatched\":1,\"DroppedItemsInMyHouse\":\"[" + kept + "]\"}");
+            Assert.True(At(Play.Find("SpawnPositionsForItems").transform.GetChild(4).position, Play.Find("Wire(Clone)").transform));
+        }
+
+        [Fact]
         public void G36_OnHardTheHammerIsMovedFromItsHomeToAnAllowedPlace()
         {
             Play play = new Play(0, Watched);
@@ -620,7 +640,7 @@ namespace Game.Tests
             float yaw = player.eulerAngles.y;
             play.Do("touch began 1500 500", "touch moved 1520 510 20 10");
             Assert.Equal(yaw + 20 * 0.2f, player.eulerAngles.y, 1);
-            Assert.NotEqual(0f, GameManager.instance.myCamera.transform.localEulerAngles.x);
+            Assert.Equal(360 - 10 * 0.2f * 1920 / 1080, GameManager.instance.myCamera.transform.localEulerAngles.x, 1);
         }
 
         [Fact]

@@ -225,6 +225,13 @@ namespace Game.Tests
             play.Do("key E", "wait 0.6");
             Assert.Equal(0f, door.eulerAngles.y, 2);
             Assert.False(door.GetComponent<MovingInteractableItems>().open);
+            // The key only in the inventory, the hand empty: the door still opens.
+            Use(play, "Hammer");
+            play.Do("key G");
+            Use(play, "Door_Locked", AtDoor);
+            play.Do("wait 0.6");
+            Assert.Contains("inventory Kitchen key\nin hand nothing\n", play.Screen);
+            Assert.True(door.GetComponent<MovingInteractableItems>().open);
         }
 
         [Fact]
@@ -346,6 +353,11 @@ namespace Game.Tests
             Animator trap = Play.Find("BearTrap_Garage").GetComponent<Animator>();
             Assert.True(trap.GetBool("BearTrap"));
             Vector3 caught = PlayerAt;
+            // A second Player collider without a controller (a foot) steps in while he is held.
+            GameObject foot = new GameObject("Foot") { tag = "Player" };
+            foot.transform.SetParent(GameManager.instance.player.transform, false);
+            foot.transform.localPosition = new Vector3(0, -0.8f, 0);
+            foot.AddComponent<SphereCollider>();
             play.Do("axis Vertical 1", "wait 1");
             Assert.Equal(caught, PlayerAt);
             play.Do("wait 4.1");
@@ -381,6 +393,7 @@ namespace Game.Tests
             Assert.True(bulb.GetComponent<CapsuleCollider>().enabled);
             Assert.Equal(1, Play.Find("Grlo").GetComponent<BulbChanging>().BulbMounted);
             Assert.Contains("in hand nothing\n", play.Screen);
+            Assert.True(Play.Find("Hand").transform.localRotation == Quaternion.identity);
         }
 
         [Fact]
@@ -524,6 +537,11 @@ namespace Game.Tests
             Vector3 left = eyes.localPosition;
             play.Do("wait 0.5");
             Assert.Equal(left, eyes.localPosition);
+            // Back in front past the moment (26.7 s) the eyes reach the right bound: they go on.
+            play.Do("goto EyePicture 0 -0.6 -2.4", "wait 21");
+            left = eyes.localPosition;
+            play.Do("wait 0.5");
+            Assert.NotEqual(left, eyes.localPosition);
         }
 
         [Fact]
@@ -638,10 +656,13 @@ namespace Game.Tests
         {
             Play play = Play.Level();
             Transform cam = Play.Find("ShakeCam").transform;
+            cam.GetComponent<CameraShake>().ShakeChange(true);
             Vector3 first = cam.localPosition;
             play.Do("wait 0.1");
             Assert.NotEqual(first, cam.localPosition);
             Assert.True(Vector3.Distance(new Vector3(24.5f, 2.8f, -7.5f), cam.localPosition) <= 0.05f);
+            play.Do("wait 1");
+            Assert.Equal(new Vector3(24.5f, 2.8f, -7.5f), cam.localPosition);
         }
 
         [Fact]
