@@ -97,9 +97,11 @@ namespace Game.Tests
             Sektor kitchen = Sector("Sektor_Kitchen");
             Assert.False(kitchen.sectorChangedAndWaiting);
             Assert.Equal(1, kitchen.sectorLevel);
-            // The clown came through the window's link, which sleeps until the player walks there.
+            // The clown came through the window's link, which sleeps until the player walks there
+            // once the clown has gone.
             NavMeshLink link = Play.Find("WindowLink_Kitchen").GetComponent<NavMeshLink>();
             Assert.False(link.isActiveAndEnabled);
+            Assert.True(Until(play, () => Flat(Clown.transform.position, link.transform.position) > 3, 10));
             play.Do("goto LinkSleepTrigger", "frames 1");
             Assert.True(link.isActiveAndEnabled);
         }
