@@ -105,7 +105,7 @@ public class Crow : MonoBehaviour
     public IEnumerator Disapear()
     {
         yield return new WaitForSeconds(3);
-        StopCoroutine(GameManager.instance.CrowDelay());
+        GameManager.instance.StopCoroutine("CrowDelay");
         transform.gameObject.SetActive(false);
     }
 

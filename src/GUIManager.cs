@@ -565,7 +565,7 @@ public class GUIManager : MonoBehaviour
 
         Destroy(gManager.player);
         Destroy(gManager.bot.MeGameObject);
-        GameManager.instance.StopCoroutine(GameManager.instance.CrowDelay());
+        GameManager.instance.StopCoroutine("CrowDelay");
 
         AudioManager.instance.ChangeBackgroundSound("HELLO IT Main Menu");
 

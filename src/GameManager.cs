@@ -346,8 +346,8 @@ public class GameManager : MonoBehaviour
             StartCoroutine(DelaySpawnClown());
             crow = (Instantiate(Resources.Load("Crow", typeof(GameObject)),Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Crow>();
             crow.gameObject.SetActive(false);
-            StopCoroutine(CrowDelay());
-            StartCoroutine(CrowDelay());
+            StopCoroutine("CrowDelay");
+            StartCoroutine("CrowDelay");
             cinematicTrigger.CinematikPlay();
         }
         else {
