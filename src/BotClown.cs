@@ -155,13 +155,13 @@ public class BotClown : MonoBehaviour, BotInterface
                     break;
                 case StateOfClown.inMove:
 
-                    float disttt = Vector3.Distance(this.transform.position, CurrentRoutine.points[this.CurrentPoint].transform.position);
+                    float distToPoint = Vector3.Distance(this.transform.position, CurrentRoutine.points[this.CurrentPoint].transform.position);
                     if (CurrentRoutine.points[this.CurrentPoint].duration > 0)
                     {
-                        if (disttt < 1)
+                        if (distToPoint < 1)
                         {
                             transform.rotation = Quaternion.RotateTowards(transform.rotation, CurrentRoutine.points[this.CurrentPoint].transform.rotation, 200 * Time.deltaTime);
-                            if (disttt < 0.3f)
+                            if (distToPoint < 0.3f)
                             {
                                 this.EnteredPoint(this.CurrentPoint);
                             }
@@ -169,10 +169,10 @@ public class BotClown : MonoBehaviour, BotInterface
                     }
                     else
                     {
-                        if (disttt < 1.5f)
+                        if (distToPoint < 1.5f)
                         {
                             transform.rotation = Quaternion.RotateTowards(transform.rotation, CurrentRoutine.points[this.CurrentPoint].transform.rotation, 200 * Time.deltaTime);
-                            if (disttt < 1f)
+                            if (distToPoint < 1f)
                             {
                                 this.EnteredPoint(this.CurrentPoint);
                             }
@@ -201,18 +201,18 @@ public class BotClown : MonoBehaviour, BotInterface
 
                     if (Mathf.Abs(this.transform.position.y - this.player.transform.position.y) < 1.7f)
                     {
-                        float dist1 = Vector2.Distance(new Vector2(this.transform.position.x, this.transform.position.z), new Vector2(this.player.transform.position.x, this.player.transform.position.z));
-                        if (dist1 < 1.2f && this.canSee)
+                        float distToPlayerInChase = Vector2.Distance(new Vector2(this.transform.position.x, this.transform.position.z), new Vector2(this.player.transform.position.x, this.player.transform.position.z));
+                        if (distToPlayerInChase < 1.2f && this.canSee)
                         {
                             StopClown();
                             return;
                         }
                         if (this.NotAccesible != null)
                         {
-                            float disttt2 = Vector3.Distance(new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z), new Vector3(this.NotAccesible.mySpot.transform.position.x, this.NotAccesible.mySpot.transform.position.y, this.NotAccesible.mySpot.transform.position.z));
-                            if (disttt2 < 0.2f)
+                            float distToNotAccess = Vector3.Distance(this.transform.position, this.NotAccesible.mySpot.transform.position);
+                            if (distToNotAccess < 0.2f)
                             {
-                                if (dist1 < 1.7f && this.canSee)
+                                if (distToPlayerInChase < 1.7f && this.canSee)
                                 {
                                     StopClown();
                                     return;
@@ -222,10 +222,10 @@ public class BotClown : MonoBehaviour, BotInterface
                         }
                         else if (Window != null)
                         {
-                            float disttt2 = Vector3.Distance(new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z), new Vector3(this.Window.GetBreakPos().transform.position.x, this.Window.GetBreakPos().transform.position.y, this.Window.GetBreakPos().transform.position.z));
-                            if (disttt2 < 0.2f)
+                            float distToWindow = Vector3.Distance(this.transform.position, this.Window.GetBreakPos().transform.position);
+                            if (distToWindow < 0.2f)
                             {
-                                if (dist1 < 1.7f && this.canSee)
+                                if (distToPlayerInChase < 1.7f && this.canSee)
                                 {
                                     StopClown();
                                     return;
@@ -235,9 +235,9 @@ public class BotClown : MonoBehaviour, BotInterface
                         }
                     }
 
-                    float distBB = Vector3.Distance(this.targetPoint.transform.position, this.transform.position);
+                    float distToTarget = Vector3.Distance(this.targetPoint.transform.position, this.transform.position);
 
-                    if (distBB < 1.5f)
+                    if (distToTarget < 1.5f)
                     {
                         canSetDestination = true;
                         SetDestination(player.transform);
@@ -277,8 +277,8 @@ public class BotClown : MonoBehaviour, BotInterface
                         return;
                     }
 
-                    float distB = Vector3.Distance(transform.position, alarmObject.transform.position);
-                    if (distB < 1f)
+                    float distToAlarm = Vector3.Distance(transform.position, alarmObject.transform.position);
+                    if (distToAlarm < 1f)
                     {
                         this.targetPoint.transform.position = Vector3.zero;
                         this.alarmObject = targetPoint;
@@ -301,8 +301,8 @@ public class BotClown : MonoBehaviour, BotInterface
                     break;
                 case StateOfClown.inChaseDontSee:
 
-                    float playerDist1 = Vector3.Distance(this.transform.position, this.player.transform.position);
-                    if (playerDist1 < 1.2f && this.canSee)
+                    float distToPlayerChaseDontSee = Vector3.Distance(this.transform.position, this.player.transform.position);
+                    if (distToPlayerChaseDontSee < 1.2f && this.canSee)
                     {
                         StopClown();
                         return;
@@ -310,17 +310,17 @@ public class BotClown : MonoBehaviour, BotInterface
 
                     if (this.NotAccesible != null)
                     {
-                        disttt = Vector3.Distance(new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z), new Vector3(this.NotAccesible.mySpot.transform.position.x, this.NotAccesible.mySpot.transform.position.y, this.NotAccesible.mySpot.transform.position.z));
+                        float distToNotAccess = Vector3.Distance(this.transform.position, this.NotAccesible.mySpot.transform.position);
                         if (onRoad)
                         {
-                            if (disttt < 1f && disttt > 0.13f)
+                            if (distToNotAccess < 1f && distToNotAccess > 0.13f)
                             {
                                 transform.rotation = Quaternion.RotateTowards(transform.rotation, NotAccesible.mySpot.transform.rotation, 200 * Time.deltaTime);
                             }
                         }
-                        if (disttt < 0.2f)
+                        if (distToNotAccess < 0.2f)
                         {
-                            if (playerDist1 < 1.7f && this.canSee)
+                            if (distToPlayerChaseDontSee < 1.7f && this.canSee)
                             {
                                 StopClown();
                                 return;
@@ -330,10 +330,10 @@ public class BotClown : MonoBehaviour, BotInterface
                     }
                     else if (Window != null)
                     {
-                        disttt = Vector3.Distance(new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z), new Vector3(this.Window.GetBreakPos().transform.position.x, this.Window.GetBreakPos().transform.position.y, this.Window.GetBreakPos().transform.position.z));
-                        if (disttt < 0.2f)
+                        float distToWindow = Vector3.Distance(this.transform.position, this.Window.GetBreakPos().transform.position);
+                        if (distToWindow < 0.2f)
                         {
-                            if (playerDist1 < 1.7f && this.canSee)
+                            if (distToPlayerChaseDontSee < 1.7f && this.canSee)
                             {
                                 StopClown();
                                 return;
@@ -440,12 +440,12 @@ public class BotClown : MonoBehaviour, BotInterface
             }
             if (transPos.position.y > -2 && transPos.position.z > -30)
             {
-                Vector3 hitedPoint = PlayerRaycastToGround();
+                Vector3 playerRaycast = PlayerRaycastToGround();
                 onRoad = true;
                 animConnector.rotateHead = true;
-                if (hitedPoint != Vector3.zero)
+                if (playerRaycast != Vector3.zero)
                 {
-                    targetPoint.transform.position = hitedPoint;
+                    targetPoint.transform.position = playerRaycast;
                     transPos = targetPoint.transform;
                 }
                 else
@@ -456,10 +456,10 @@ public class BotClown : MonoBehaviour, BotInterface
             }
             else
             {
-                Vector3 hitedPoint1 = PlayerRaycastToGround();
-                if (hitedPoint1 != Vector3.zero)
+                Vector3 playerRaycast = PlayerRaycastToGround();
+                if (playerRaycast != Vector3.zero)
                 {
-                    targetPoint.transform.position = hitedPoint1;
+                    targetPoint.transform.position = playerRaycast;
                     transPos = targetPoint.transform;
                 }
                 else
@@ -792,8 +792,8 @@ public class BotClown : MonoBehaviour, BotInterface
     {
         while (this.isEnemyehind)
         {
-            Vector3 dirr = (this.player.transform.position - this.eyes.position);
-            if (RaycastToPlayer(eyes.position, dirr, 3f) && Vector3.Distance(transform.position, this.player.transform.position) < distancePlayer)
+            Vector3 dir = (this.player.transform.position - this.eyes.position);
+            if (RaycastToPlayer(eyes.position, dir, 3f) && Vector3.Distance(transform.position, this.player.transform.position) < distancePlayer)
             {
                 ChangeState(StateOfClown.inChase);
                 SetDestination(GameManager.instance.player.transform);
@@ -881,14 +881,14 @@ public class BotClown : MonoBehaviour, BotInterface
                 hitPoint = new Vector3(player.transform.position.x, player.transform.position.y - 0.65f, player.transform.position.z);
             }
 
-            NavMeshHit hitt;
-            if (NavMesh.FindClosestEdge(hitPoint, out hitt, NavMesh.AllAreas))
+            NavMeshHit close;
+            if (NavMesh.FindClosestEdge(hitPoint, out close, NavMesh.AllAreas))
             {
 
-                float distttt = Vector2.Distance(new Vector2(hitt.position.x, hitt.position.z), new Vector2(hitPoint.x, hitPoint.z));
-                if (distttt < 1.4f)
+                float distanceBetween = Vector2.Distance(new Vector2(close.position.x, close.position.z), new Vector2(hitPoint.x, hitPoint.z));
+                if (distanceBetween < 1.4f)
                 {
-                    return hitt.position;
+                    return close.position;
                 }
                 else
                 {
@@ -1256,10 +1256,10 @@ public class BotClown : MonoBehaviour, BotInterface
             }
             else
             {
-                NavMeshLink nsl = alarm.GetComponentInChildren<NavMeshLink>();
-                if (nsl != null)
+                NavMeshLink navMeshLink = alarm.GetComponentInChildren<NavMeshLink>();
+                if (navMeshLink != null)
                 {
-                    nsl.gameObject.SetActive(false);
+                    navMeshLink.gameObject.SetActive(false);
                 }
             }
         }

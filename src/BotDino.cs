@@ -323,10 +323,7 @@ public class BotDino : MonoBehaviour, BotInterface
 
                         if (NotAccesible != null)
                         {
-                            float distToNotAccess = Vector3.Distance(
-                                new Vector3(transform.position.x, transform.position.y, transform.position.z),
-                                new Vector3(NotAccesible.mySpot.transform.position.x,
-                                    NotAccesible.mySpot.transform.position.y, NotAccesible.mySpot.transform.position.z));
+                            float distToNotAccess = Vector3.Distance(transform.position, NotAccesible.mySpot.transform.position);
                             if (distToNotAccess < 0.2f)
                             {
                                 if (distToPlayerInChase < 1.7f && canSee)
@@ -338,12 +335,10 @@ public class BotDino : MonoBehaviour, BotInterface
                                 SetClownAnim("AnimState", DinoAnim.idle);
                             }
                         }
-                        else if ((Window != null))
+                        else if (Window != null)
                         {
-                            float distToNotAccess = Vector3.Distance(
-                                new Vector3(transform.position.x, transform.position.y, transform.position.z),
-                                new Vector3(Window.GetBreakPos().transform.position.x, Window.GetBreakPos().transform.position.y, Window.GetBreakPos().transform.position.z));
-                            if (distToNotAccess < 0.2f)
+                            float distToWindow = Vector3.Distance(transform.position, Window.GetBreakPos().transform.position);
+                            if (distToWindow < 0.2f)
                             {
                                 if (distToPlayerInChase < 1.7f && canSee)
                                 {
@@ -384,10 +379,7 @@ public class BotDino : MonoBehaviour, BotInterface
 
                     if (NotAccesible != null)
                     {
-                        float distToNotAccess = Vector3.Distance(
-                            new Vector3(transform.position.x, transform.position.y, transform.position.z),
-                            new Vector3(NotAccesible.mySpot.transform.position.x,
-                                NotAccesible.mySpot.transform.position.y, NotAccesible.mySpot.transform.position.z));
+                        float distToNotAccess = Vector3.Distance(transform.position, NotAccesible.mySpot.transform.position);
                         if (distToNotAccess < 0.2f)
                         {
                             if (distToPlayerChaseDontSee < 1.7f && canSee)
@@ -399,13 +391,11 @@ public class BotDino : MonoBehaviour, BotInterface
                             SetClownAnim("AnimState", DinoAnim.idle);
                         }
                     }
-                    else if ((Window != null))
+                    else if (Window != null)
                     {
-                        float distToNotAccess = Vector3.Distance(
-                            new Vector3(transform.position.x, transform.position.y, transform.position.z),
-                            new Vector3(Window.GetBreakPos().transform.position.x, Window.GetBreakPos().transform.position.y, Window.GetBreakPos().transform.position.z));
+                        float distToWindow = Vector3.Distance(transform.position, Window.GetBreakPos().transform.position);
                         
-                        if (distToNotAccess < 0.2f)
+                        if (distToWindow < 0.2f)
                         {
                             if (distToPlayerChaseDontSee < 1.7f && canSee)
                             {
@@ -870,10 +860,10 @@ public class BotDino : MonoBehaviour, BotInterface
         var dist = 100f;
         for (var i = 0; i < tempRoutine.points.Length; i++)
         {
-            var distanceNowNow = Vector3.Distance(MyTransform.position, tempRoutine.points[i].transform.position);
-            if (distanceNowNow < dist)
+            var pointDistance = Vector3.Distance(MyTransform.position, tempRoutine.points[i].transform.position);
+            if (pointDistance < dist)
             {
-                dist = distanceNowNow;
+                dist = pointDistance;
                 pointToReturn = i;
             }
         }
@@ -1030,9 +1020,9 @@ public class BotDino : MonoBehaviour, BotInterface
             RaycastHit hit;
             var layerMask = 20;
             layerMask = ~layerMask;
-            var rayy = new Ray(from, dir);
+            var ray = new Ray(from, dir);
             Debug.DrawLine(from,dir,Color.green);
-            if (!Physics.Raycast(rayy, out hit, maxDist, layerMask) || hit.transform.tag != "Player") return false;
+            if (!Physics.Raycast(ray, out hit, maxDist, layerMask) || hit.transform.tag != "Player") return false;
             
             if (hit.point.y > -2)
             {
@@ -1063,10 +1053,10 @@ public class BotDino : MonoBehaviour, BotInterface
             RaycastHit hit;
             var layerMask = 20;
             layerMask = ~layerMask;
-            var rayy = new Ray(player.transform.position, -Vector3.up);
+            var ray = new Ray(player.transform.position, -Vector3.up);
             Debug.DrawLine(player.transform.position,-Vector3.up,Color.green);
             Vector3 hitPoint = Vector3.zero;
-            if (Physics.Raycast(rayy, out hit, 6f, layerMask))
+            if (Physics.Raycast(ray, out hit, 6f, layerMask))
             {
                 hitPoint = hit.point;
             }
