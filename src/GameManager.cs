@@ -397,17 +397,17 @@ public class GameManager : MonoBehaviour
     {
         yield return new WaitForSeconds(5);
         Inventory.instance.InstantiateItems();
-        Transform clownSpawnPosition = GameObject.Find("TriceratopsSpawnPosition").transform;
+        Transform dinoSpawnPosition = GameObject.Find("TriceratopsSpawnPosition").transform;
 
-        GameObject GOclown = Instantiate(Resources.Load("Triceratops", typeof(GameObject)), clownSpawnPosition.position, Quaternion.identity) as GameObject;
-        bot = GOclown.GetComponent<BotDino>();
+        GameObject GOdino = Instantiate(Resources.Load("Triceratops", typeof(GameObject)), dinoSpawnPosition.position, Quaternion.identity) as GameObject;
+        bot = GOdino.GetComponent<BotDino>();
         allBots = new List<BotInterface>();
         allBots.Add(bot);
 
-        clownSpawnPosition = GameObject.Find("RexSpawnPosition").transform;
+        dinoSpawnPosition = GameObject.Find("RexSpawnPosition").transform;
 
-        GOclown = Instantiate(Resources.Load("Rex", typeof(GameObject)), clownSpawnPosition.position, Quaternion.identity) as GameObject;
-        bot = GOclown.GetComponent<BotDino>();
+        GOdino = Instantiate(Resources.Load("Rex", typeof(GameObject)), dinoSpawnPosition.position, Quaternion.identity) as GameObject;
+        bot = GOdino.GetComponent<BotDino>();
         allBots.Add(bot);
 
         Inventory.instance.CheckItemsInMyHouse();
@@ -986,7 +986,7 @@ public class GameManager : MonoBehaviour
             GameObject bullet = Resources.Load("Items/BearGunAmmo") as GameObject;
             if (bullet != null)
             {
-                bullet = Instantiate(bullet, Vector3.zero, bullet.transform.rotation) as GameObject;
+                bullet = Instantiate(bullet, Vector3.zero, bullet.transform.rotation);
                 bullet.SetActive(false);
                 bullet.transform.parent = pool.transform;
                 ammoPool.Add(bullet);
