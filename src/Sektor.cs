@@ -66,10 +66,10 @@ public class Sektor : MonoBehaviour
     private void MyGlassBrake(GameObject glass)
     {
         IncreaseDifficulty();
-        GameObject v = GetNeerestPoint(glass);
-        if (v != null)
+        GameObject nearestPoint = GetNeerestPoint(glass);
+        if (nearestPoint != null)
         {
-            GameManager.instance.MustComeAlertMe(this, v);
+            GameManager.instance.MustComeAlertMe(this, nearestPoint);
         }
         else
         {
@@ -80,10 +80,10 @@ public class Sektor : MonoBehaviour
     public void CallAlarmCome(GameObject obst)
     {
         IncreaseDifficulty();
-        GameObject v = GetNeerestPoint(obst);
-        if (v != null)
+        GameObject nearestPoint = GetNeerestPoint(obst);
+        if (nearestPoint != null)
         {
-            GameManager.instance.MustComeAlertMe(this, v);
+            GameManager.instance.MustComeAlertMe(this, nearestPoint);
         }
         else
         {
@@ -95,7 +95,7 @@ public class Sektor : MonoBehaviour
     /// Instead of using predefined alert points..
     /// with this system we take the nearest routine point of the sector.
     /// </summary>
-    private GameObject GetNeerestPoint(GameObject glass)
+    private GameObject GetNeerestPoint(GameObject target)
     {
         float dist = 100;
         GameObject toReturn = null;
@@ -104,7 +104,7 @@ public class Sektor : MonoBehaviour
         {
             for (int j = 0; j < allRoutinesForSector[i].points.Length; j++)
             {
-                float d2 = Vector3.Distance(allRoutinesForSector[i].points[j].transform.position, glass.transform.position);
+                float d2 = Vector3.Distance(allRoutinesForSector[i].points[j].transform.position, target.transform.position);
                 if (dist > d2)
                 {
                     dist = d2;
