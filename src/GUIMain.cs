@@ -5,7 +5,7 @@ using System.Collections;
 
 public class GUIMain : MonoBehaviour
 {
-  private Transform parent;
+  private Transform pnlMainMenu;
   private Transform pnlSettings;
   private Transform pnlMain;
   private Transform pnlTips;
@@ -34,10 +34,10 @@ public class GUIMain : MonoBehaviour
 
   void Awake()
   {
-    parent = transform.Find("pnlMainMenu");
-    pnlSettings = parent.Find("pnlSettings");
-    pnlMain = parent.Find("pnlMain");
-    pnlTips = parent.Find("pnlTips");
+    pnlMainMenu = transform.Find("pnlMainMenu");
+    pnlSettings = pnlMainMenu.Find("pnlSettings");
+    pnlMain = pnlMainMenu.Find("pnlMain");
+    pnlTips = pnlMainMenu.Find("pnlTips");
 
     btnSettings = pnlMain.Find("btnSettings").GetComponent<Button>();
     btnPlay = pnlMain.Find("btnPlay").GetComponent<Button>();
@@ -46,7 +46,7 @@ public class GUIMain : MonoBehaviour
     btnTips = pnlMain.Find("btnTips").GetComponent<Button>();
     btnSettingsBack = pnlSettings.Find("btnBack").GetComponent<Button>();
     backgroundImage = transform.Find("Background").gameObject;
-    mainMenuCamera = parent.Find("Camera").gameObject;
+    mainMenuCamera = pnlMainMenu.Find("Camera").gameObject;
     btnTipsBack = pnlTips.Find("btnBack").GetComponent<Button>();
 
     cxbNormal = pnlMain.Find("cxbNormal").GetComponent<Button>();
@@ -134,17 +134,13 @@ public class GUIMain : MonoBehaviour
     switch(Constants.DIFFICULTY)
     {
       case Hardnes.Normal:
-        Image imageNormal = cxbNormal.transform.Find("Background/Checkmark").GetComponent<Image>();
-        imageNormal.enabled = true;
-        Image imageHard = cxbHard.transform.Find("Background/Checkmark").GetComponent<Image>();
-        imageHard.enabled = false;
+        cxbNormal.transform.Find("Background/Checkmark").GetComponent<Image>().enabled = true;
+        cxbHard.transform.Find("Background/Checkmark").GetComponent<Image>().enabled = false;
       break;
 
       case Hardnes.Hard:
-        Image imageNormal1 = cxbNormal.transform.Find("Background/Checkmark").GetComponent<Image>();
-        imageNormal1.enabled = false;
-        Image imageHard1 = cxbHard.transform.Find("Background/Checkmark").GetComponent<Image>();
-        imageHard1.enabled = true;
+        cxbNormal.transform.Find("Background/Checkmark").GetComponent<Image>().enabled = false;
+        cxbHard.transform.Find("Background/Checkmark").GetComponent<Image>().enabled = true;
       break;
     }
 
@@ -154,7 +150,7 @@ public class GUIMain : MonoBehaviour
 
   public void StartGame ()
   {
-    parent.gameObject.SetActive(false);
+    pnlMainMenu.gameObject.SetActive(false);
     backgroundImage.SetActive(false);
     mainMenuCamera.SetActive(false);  
     Splash._splashInstance.StartSplash(1);   
@@ -174,7 +170,7 @@ public class GUIMain : MonoBehaviour
     }
     else
     {
-      parent.gameObject.SetActive(true);
+      pnlMainMenu.gameObject.SetActive(true);
       pnlMain.gameObject.SetActive(false);
       pnlSettings.gameObject.SetActive(true);      
       btnSettingsBack.onClick.RemoveAllListeners();
@@ -193,7 +189,7 @@ public class GUIMain : MonoBehaviour
     else        //  -  GAME INTERFACE - GOT HERE FROM GAME
     {
       pnlSettings.gameObject.SetActive(false);
-      parent.gameObject.SetActive(false);
+      pnlMainMenu.gameObject.SetActive(false);
       pnlMain.gameObject.SetActive(false);
     }
   }    

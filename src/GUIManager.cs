@@ -10,7 +10,7 @@ public class GUIManager : MonoBehaviour
     public static GUIManager instance;
     private Shop shop;
     private GameManager gManager;
-    private Transform parent;
+    private Transform pnlMainMenu;
     private Transform pnlSettings;
     private Transform pnlMain;
     private Transform pnlTips;
@@ -131,10 +131,10 @@ public class GUIManager : MonoBehaviour
         }
 
         //start Main menu
-        parent = transform.parent.Find("pnlMainMenu");
-        pnlSettings = parent.Find("pnlSettings");
-        pnlMain = parent.Find("pnlMain");
-        pnlTips = parent.Find("pnlTips");
+        pnlMainMenu = transform.parent.Find("pnlMainMenu");
+        pnlSettings = pnlMainMenu.Find("pnlSettings");
+        pnlMain = pnlMainMenu.Find("pnlMain");
+        pnlTips = pnlMainMenu.Find("pnlTips");
 
         //buttons on main menu
         btnSettings = pnlMain.Find("btnSettings").GetComponent<Button>();
@@ -145,7 +145,7 @@ public class GUIManager : MonoBehaviour
         btnSettingsBack = pnlSettings.Find("btnBack").GetComponent<Button>();
         btnBackToMain = pnlSettings.Find("btnBackToMain").GetComponent<Button>();
         backgroundImage = transform.parent.Find("Background").gameObject;
-        mainMenuCamera = parent.Find("Camera").gameObject;
+        mainMenuCamera = pnlMainMenu.Find("Camera").gameObject;
 
         //start hud
         pnlHud = transform.parent.Find("pnlHud");
@@ -444,7 +444,7 @@ public class GUIManager : MonoBehaviour
         }
         else
         {
-            parent.gameObject.SetActive(true);
+            pnlMainMenu.gameObject.SetActive(true);
             pnlMain.gameObject.SetActive(false);
             pnlHud.gameObject.SetActive(false);
             pnlSettings.gameObject.SetActive(true);
@@ -489,7 +489,7 @@ public class GUIManager : MonoBehaviour
         {
             pnlHud.gameObject.SetActive(true);
             pnlSettings.gameObject.SetActive(false);
-            parent.gameObject.SetActive(false);
+            pnlMainMenu.gameObject.SetActive(false);
             pnlMain.gameObject.SetActive(false);
         }
     }
@@ -521,7 +521,7 @@ public class GUIManager : MonoBehaviour
     public void StartGame()
     {
         pnlHud.gameObject.SetActive(true);
-        parent.gameObject.SetActive(false);
+        pnlMainMenu.gameObject.SetActive(false);
         backgroundImage.SetActive(false);
         mainMenuCamera.SetActive(false);
 
@@ -936,28 +936,28 @@ public class GUIManager : MonoBehaviour
                 }
             }
 
-            float sColor = imgFadeOutColorRestart.a;
+            float alpha = imgFadeOutColorRestart.a;
             while (timer < time)
             {
                 timer += Time.deltaTime;
                 yield return new WaitForEndOfFrame();
 
-                sColor += 0.019f * factor;
-                if (sColor > 1f)
+                alpha += 0.019f * factor;
+                if (alpha > 1f)
                 {
                     factor = -1;
-                    sColor = 1f;
+                    alpha = 1f;
                 }
-                if (sColor < 0.2f)
+                if (alpha < 0.2f)
                 {
-                    sColor = 0f;
+                    alpha = 0f;
                     StopCoroutine("FadeOutRestart");
                     imgBloodScreen.gameObject.SetActive(false);
                     inFadeOutRestart = false;
                     imgBlackOut.gameObject.SetActive(false);
                 }
 
-                imgFadeOutColorRestart.a = sColor;
+                imgFadeOutColorRestart.a = alpha;
                 imgBlackOut.color = imgFadeOutColorRestart;
 
             }
@@ -1136,13 +1136,13 @@ public class GUIManager : MonoBehaviour
     #region start from cinematik
     public void StartPictureCinematik()
     {
-        Transform pnlCinematicPictureParent = parent.transform.parent.Find("pnlPictureCinematic").transform;
+        Transform pnlCinematicPictureParent = pnlMainMenu.parent.Find("pnlPictureCinematic");
         GameObject cinematicPicture = (GameObject)Instantiate(Resources.Load("CinematicImages/pnlPictureCinematic", typeof(GameObject)), Vector3.zero , Quaternion.identity);
         cinematicPicture.transform.parent = pnlCinematicPictureParent;
 
-        RectTransform rectTransformParent = cinematicPicture.GetComponent<RectTransform>();
-        rectTransformParent.sizeDelta = Vector2.zero;
-        rectTransformParent.anchoredPosition = Vector2.zero;
+        RectTransform rectTransform = cinematicPicture.GetComponent<RectTransform>();
+        rectTransform.sizeDelta = Vector2.zero;
+        rectTransform.anchoredPosition = Vector2.zero;
         
         PictureCinematic_v2 pictureCinematic = cinematicPicture.GetComponent<PictureCinematic_v2>();
         pictureCinematic.StartMe();
@@ -1197,7 +1197,7 @@ public class GUIManager : MonoBehaviour
         {
             allHidenBecauseCar = new List<GameObject>();
             allHidenBecauseCar.Add(crosshair);
-            crosshair.gameObject.SetActive(flag);
+            crosshair.SetActive(flag);
             if (cameraControl.gameObject.activeInHierarchy)
             {
                 allHidenBecauseCar.Add(cameraControl.gameObject);
@@ -1237,17 +1237,17 @@ public class GUIManager : MonoBehaviour
             btnUse.gameObject.SetActive(flag);
 
             GameObject thumpObject = pnlHud.Find("Thumb").gameObject;
-            if (thumpObject.gameObject.activeInHierarchy)
+            if (thumpObject.activeInHierarchy)
             {
                 allHidenBecauseCar.Add(thumpObject);
-                thumpObject.gameObject.SetActive(flag);
+                thumpObject.SetActive(flag);
             }
 
             GameObject jumpObject = pnlHud.Find("Jump").gameObject;
-            if (jumpObject.gameObject.activeInHierarchy)
+            if (jumpObject.activeInHierarchy)
             {
                 allHidenBecauseCar.Add(jumpObject);
-                jumpObject.gameObject.SetActive(flag);
+                jumpObject.SetActive(flag);
             }
             
         }
