@@ -9,7 +9,7 @@ public class AudioManager : MonoBehaviour
     AudioSource backgroundMusic;
     AudioSource soundEffects;
 
-    AudioClip basemantSound;
+    AudioClip backgroundBeforeCinematic;
     public bool hasRCVehicle;
     public Dictionary<string, AudioClip> clips;
     bool inTelephone;
@@ -121,96 +121,96 @@ public class AudioManager : MonoBehaviour
             clips = new Dictionary<string, AudioClip>();
         }
 
-        AudioClip[] soundsOfRutine = Resources.LoadAll("Music/SoundEffects/Kad te trazi i stoji pored tebe/", typeof(AudioClip)).Cast<AudioClip>().ToArray();
+        AudioClip[] searchClips = Resources.LoadAll("Music/SoundEffects/Kad te trazi i stoji pored tebe/", typeof(AudioClip)).Cast<AudioClip>().ToArray();
 
-        string[] numbersOfRutine = new string[soundsOfRutine.Length];
-        for(int i = 0;i < soundsOfRutine.Length;i++)
+        string[] searchClipNames = new string[searchClips.Length];
+        for(int i = 0;i < searchClips.Length;i++)
         {
-            numbersOfRutine[i] = soundsOfRutine[i].name;
-            if (!clips.ContainsKey(numbersOfRutine[i]))
+            searchClipNames[i] = searchClips[i].name;
+            if (!clips.ContainsKey(searchClipNames[i]))
             {
-                clips.Add(numbersOfRutine[i], soundsOfRutine[i]);
+                clips.Add(searchClipNames[i], searchClips[i]);
             }
         }
-        effectData.Add("Kad te trazi i stoji pored tebe", numbersOfRutine);
+        effectData.Add("Kad te trazi i stoji pored tebe", searchClipNames);
 
-        AudioClip[] abbesHmmm = Resources.LoadAll("Music/SoundEffects/Kad te uhvati klovn/", typeof(AudioClip)).Cast<AudioClip>().ToArray();
+        AudioClip[] caughtClips = Resources.LoadAll("Music/SoundEffects/Kad te uhvati klovn/", typeof(AudioClip)).Cast<AudioClip>().ToArray();
 
-        string[] numbersOfAbbesHmmm = new string[abbesHmmm.Length];
-        for (int i = 0; i < abbesHmmm.Length; i++)
+        string[] caughtClipNames = new string[caughtClips.Length];
+        for (int i = 0; i < caughtClips.Length; i++)
         {
-            numbersOfAbbesHmmm[i] = abbesHmmm[i].name;
-            if (!clips.ContainsKey(numbersOfAbbesHmmm[i]))
+            caughtClipNames[i] = caughtClips[i].name;
+            if (!clips.ContainsKey(caughtClipNames[i]))
             {
-                clips.Add(numbersOfAbbesHmmm[i], abbesHmmm[i]);
+                clips.Add(caughtClipNames[i], caughtClips[i]);
             }
         }
-        effectData.Add("Kad te uhvati klovn", numbersOfAbbesHmmm);
+        effectData.Add("Kad te uhvati klovn", caughtClipNames);
 
-        AudioClip[] run = Resources.LoadAll("Music/SoundEffects/Kada trci za tobom, pored koraka/", typeof(AudioClip)).Cast<AudioClip>().ToArray();
+        AudioClip[] runClips = Resources.LoadAll("Music/SoundEffects/Kada trci za tobom, pored koraka/", typeof(AudioClip)).Cast<AudioClip>().ToArray();
 
-        string[] numbersOfRun = new string[run.Length];
-        for (int i = 0; i < run.Length; i++)
+        string[] runClipNames = new string[runClips.Length];
+        for (int i = 0; i < runClips.Length; i++)
         {
-            numbersOfRun[i] = run[i].name;
-            if (!clips.ContainsKey(numbersOfRun[i]))
+            runClipNames[i] = runClips[i].name;
+            if (!clips.ContainsKey(runClipNames[i]))
             {
-                clips.Add(numbersOfRun[i], run[i]);
+                clips.Add(runClipNames[i], runClips[i]);
             }
         }
-        effectData.Add("Kada trci za tobom, pored koraka", numbersOfRun);
+        effectData.Add("Kada trci za tobom, pored koraka", runClipNames);
 
-        AudioClip[] walk = Resources.LoadAll("Music/SoundEffects/Kada stoji negde,cisti i radi rutinu/",typeof(AudioClip)).Cast<AudioClip>().ToArray();
+        AudioClip[] routineClips = Resources.LoadAll("Music/SoundEffects/Kada stoji negde,cisti i radi rutinu/",typeof(AudioClip)).Cast<AudioClip>().ToArray();
 
-        string[] numbersOfWalk = new string[walk.Length];
-        for (int i = 0; i < walk.Length; i++)
+        string[] routineClipNames = new string[routineClips.Length];
+        for (int i = 0; i < routineClips.Length; i++)
         {
-            numbersOfWalk[i] = walk[i].name;
-            if (!clips.ContainsKey(numbersOfWalk[i]))
+            routineClipNames[i] = routineClips[i].name;
+            if (!clips.ContainsKey(routineClipNames[i]))
             {
-                clips.Add(numbersOfWalk[i], walk[i]);
+                clips.Add(routineClipNames[i], routineClips[i]);
             }
         }
-        effectData.Add("Kada stoji negde,cisti i radi rutinu", numbersOfWalk);
+        effectData.Add("Kada stoji negde,cisti i radi rutinu", routineClipNames);
 
-        AudioClip[] Door = Resources.LoadAll("Music/SoundEffects/zamka sklapanje/",typeof(AudioClip)).Cast<AudioClip>().ToArray();
+        AudioClip[] trapClips = Resources.LoadAll("Music/SoundEffects/zamka sklapanje/",typeof(AudioClip)).Cast<AudioClip>().ToArray();
 
-        string[] numbersOfDoor = new string[Door.Length];
-        for (int i = 0; i < Door.Length; i++)
+        string[] trapClipNames = new string[trapClips.Length];
+        for (int i = 0; i < trapClips.Length; i++)
         {
-            numbersOfDoor[i] = Door[i].name;
-            if (!clips.ContainsKey(numbersOfDoor[i]))
+            trapClipNames[i] = trapClips[i].name;
+            if (!clips.ContainsKey(trapClipNames[i]))
             {
-                clips.Add(numbersOfDoor[i], Door[i]);
+                clips.Add(trapClipNames[i], trapClips[i]);
             }
         }
-        effectData.Add("zamka sklapanje", numbersOfDoor);
+        effectData.Add("zamka sklapanje", trapClipNames);
 
         AudioClip[] musicClips = Resources.LoadAll("Music/SoundEffects/MUSIC/", typeof(AudioClip)).Cast<AudioClip>().ToArray();
 
-        string[] numbersOfMusic = new string[musicClips.Length];
+        string[] musicClipNames = new string[musicClips.Length];
         for (int i = 0; i < musicClips.Length; i++)
         {
-            numbersOfMusic[i] = musicClips[i].name;
-            if (!clips.ContainsKey(numbersOfMusic[i]))
+            musicClipNames[i] = musicClips[i].name;
+            if (!clips.ContainsKey(musicClipNames[i]))
             {
-                clips.Add(numbersOfMusic[i], musicClips[i]);
+                clips.Add(musicClipNames[i], musicClips[i]);
             }
         }
-        effectData.Add("MUSIC", numbersOfMusic);
+        effectData.Add("MUSIC", musicClipNames);
 
-        AudioClip[] dopisSounds = Resources.LoadAll("Music/SoundEffects/Slenderman-loop/", typeof(AudioClip)).Cast<AudioClip>().ToArray();
+        AudioClip[] slendermanClips = Resources.LoadAll("Music/SoundEffects/Slenderman-loop/", typeof(AudioClip)).Cast<AudioClip>().ToArray();
 
-        string[] numbersOfDopisSounds = new string[dopisSounds.Length];
-        for (int i = 0; i < dopisSounds.Length; i++)
+        string[] slendermanClipNames = new string[slendermanClips.Length];
+        for (int i = 0; i < slendermanClips.Length; i++)
         {
-            numbersOfDopisSounds[i] = dopisSounds[i].name;
-            if (!clips.ContainsKey(numbersOfDopisSounds[i]))
+            slendermanClipNames[i] = slendermanClips[i].name;
+            if (!clips.ContainsKey(slendermanClipNames[i]))
             {
-                clips.Add(numbersOfDopisSounds[i], dopisSounds[i]);
+                clips.Add(slendermanClipNames[i], slendermanClips[i]);
             }
         }
-        effectData.Add("Slenderman-loop", numbersOfDopisSounds);
+        effectData.Add("Slenderman-loop", slendermanClipNames);
 
         if (hasRCVehicle)
         {
@@ -357,14 +357,14 @@ public class AudioManager : MonoBehaviour
 
     public void StartCinematik()
     {
-        basemantSound = backgroundMusic.clip;
+        backgroundBeforeCinematic = backgroundMusic.clip;
         ChangeBackgroundSound("HELLO IT Cinematic 2");
         backgroundMusic.loop = false;
     }
 
     public void StopCinematik()
     {
-        backgroundMusic.clip = basemantSound;
+        backgroundMusic.clip = backgroundBeforeCinematic;
         backgroundMusic.loop = true;
         backgroundMusic.Play();
     }
