@@ -38,17 +38,17 @@ public class CarCameraControl : MonoBehaviour  {
     private Transform playerVehicle;
     private Rigidbody playerRigid;
     private Camera cam;
-    private CarGUI inGameManager;
+    private CarGUI carGUI;
 
 
     void Awake() {
         cam = GetComponent<Camera>();
-        inGameManager = GameManager.instance.GetComponent<CarGUI>();
+        carGUI = GameManager.instance.GetComponent<CarGUI>();
     }
 
 	// Update is called once per frame
 	void Update () {
-        if (!inGameManager.IsOnHud) {
+        if (!carGUI.IsOnHud) {
             return;
         }
 

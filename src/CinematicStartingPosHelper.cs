@@ -20,8 +20,7 @@ public class CinematicStartingPosHelper : MonoBehaviour
 	void Awake () 
     {
         canvas = transform.root.GetComponent<RectTransform>();
-        // halfOfCanvas holds the full sizeDelta of the root canvas.
-        Vector3 halfOfCanvas = canvas.sizeDelta;
+        Vector3 canvasSize = canvas.sizeDelta;
         Vector3 itemPos = transform.position;
 
         switch (startingPosition)
@@ -31,8 +30,8 @@ public class CinematicStartingPosHelper : MonoBehaviour
                 // topLeft re-reads the position after the snap, so its offset starts from the
                 // canvas: a canvas at (400,300) with sizeDelta (800,600) gives (-400,900).
                 itemPos = transform.position;
-                itemPos.x += -halfOfCanvas.x;
-                itemPos.y += halfOfCanvas.y;
+                itemPos.x += -canvasSize.x;
+                itemPos.y += canvasSize.y;
                 transform.position = itemPos;
                 break;
             case StartingPosition.topRight:
@@ -40,8 +39,8 @@ public class CinematicStartingPosHelper : MonoBehaviour
                 // topRight re-reads the position after the snap, so its offset starts from the
                 // canvas: a canvas at (400,300) with sizeDelta (800,600) gives (1200,900).
                 itemPos = transform.position;
-                itemPos.x += (halfOfCanvas.x);
-                itemPos.y += halfOfCanvas.y;
+                itemPos.x += (canvasSize.x);
+                itemPos.y += canvasSize.y;
                 transform.position = itemPos;
                 break;
             default:

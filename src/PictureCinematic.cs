@@ -20,14 +20,14 @@ public class PictureCinematic : MonoBehaviour
     private void StartMe()
     {
         pnlPictureContainer = transform.Find("Grid").gameObject;
-        TurnOffAllImage();
+        CollectAllImages();
         FixGrid();                     
 
         StartCoroutine("FadeIn");
     }
 
 
-    void TurnOffAllImage()
+    void CollectAllImages()
     {
         for (int i = 0; i < pnlPictureContainer.transform.childCount; i++)
         {

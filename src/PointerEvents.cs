@@ -12,7 +12,7 @@ using UnityEngine.UI;
 public class PointerEvents : MonoBehaviour, IPointerUpHandler, IPointerDownHandler
 {
     public CarCameraControl camControl;
-    private CarGUI inGameManager;
+    private CarGUI carGUI;
 
     public bool isButton;
     public bool steering;
@@ -31,7 +31,7 @@ public class PointerEvents : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
 
     void Start()
     {
-        inGameManager = GameManager.instance.GetComponent<CarGUI>();
+        carGUI = GameManager.instance.GetComponent<CarGUI>();
         if (isButton) { return; }
         slider = GetComponent<Slider>();
     }
@@ -40,7 +40,7 @@ public class PointerEvents : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
     {
         // Nothing runs until CarGUI has a selected vehicle; button instances act only on pointer
         // events.
-        if (!inGameManager.selectedVehicleController) { return; }
+        if (!carGUI.selectedVehicleController) { return; }
         if (isButton) {return;}
 
 
@@ -81,7 +81,7 @@ public class PointerEvents : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
                 tParam += Time.deltaTime * speedBackingUp;
                 slider.value = Mathf.Lerp(slider.value, 0f,tParam);
                 // SteerInput follows the returning slider with the same weight.
-                inGameManager.selectedVehicleController.SteerInput = Mathf.Lerp(inGameManager.selectedVehicleController.SteerInput, slider.value, tParam);
+                carGUI.selectedVehicleController.SteerInput = Mathf.Lerp(carGUI.selectedVehicleController.SteerInput, slider.value, tParam);
 
             }
             if (slider.value == 0)
@@ -99,7 +99,7 @@ public class PointerEvents : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
                 // tParamSteer is zeroed just above, so each step moves SteerInput a fixed share of
                 // the way to the slider value, 16% at a 0.02 s step.
                 tParamSteer += Time.deltaTime * speedSteer;
-               inGameManager.selectedVehicleController.SteerInput = Mathf.Lerp(inGameManager.selectedVehicleController.SteerInput,slider.value
+               carGUI.selectedVehicleController.SteerInput = Mathf.Lerp(carGUI.selectedVehicleController.SteerInput,slider.value
                     , tParamSteer);
             }
            
@@ -110,7 +110,7 @@ public class PointerEvents : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
     {
         if (isButton)
         {
-            if (inGameManager.selectedVehicleController.HandBrake) { inGameManager.selectedVehicleController.HandBrake = false; }
+            if (carGUI.selectedVehicleController.HandBrake) { carGUI.selectedVehicleController.HandBrake = false; }
         }
         else
         {
@@ -127,7 +127,7 @@ public class PointerEvents : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
         if (isButton)
         {
             
-           if (!inGameManager.selectedVehicleController.HandBrake) { inGameManager.selectedVehicleController.HandBrake = true; }
+           if (!carGUI.selectedVehicleController.HandBrake) { carGUI.selectedVehicleController.HandBrake = true; }
         }
         else
         {
