@@ -170,8 +170,7 @@ public class InteractableItem : MonoBehaviour
                     source.PlayOneShot(soundOnInteract);
                 }
 
-                bool hasIt = HasCorrectItem(false);
-                if (hasIt)
+                if (HasCorrectItem(false))
                 {
                     Explosion();
                 }
@@ -218,7 +217,6 @@ public class InteractableItem : MonoBehaviour
         {
             source.PlayOneShot(soundOnInteract);
         }
-        bool hasIt = false;
 
         MovingInteractableItems doorController = transform.GetComponent<MovingInteractableItems>();
         if (doorController != null && doorController.open)
@@ -242,7 +240,6 @@ public class InteractableItem : MonoBehaviour
         {
             source.PlayOneShot(soundOnInteract);
         }
-        bool hasIt = false;
 
         MovingInteractableItems doorController = transform.GetComponent<MovingInteractableItems>();
         if (doorController != null && !doorController.open)
@@ -337,8 +334,7 @@ public class InteractableItem : MonoBehaviour
                 int childCount = RightArm.childCount;
                 Transform puttedItem = RightArm.GetChild(childCount - 1);
                 puttedItem.localPosition = item.posInHand;
-                Quaternion quat = Quaternion.Euler(item.rotInHand.x, item.rotInHand.y, item.rotInHand.z);
-                puttedItem.localRotation = quat;
+                puttedItem.localRotation = Quaternion.Euler(item.rotInHand);
 
                 GManager.SetDefaultOrWaterLayer(puttedItem.gameObject, 4);
 
@@ -416,8 +412,7 @@ public class InteractableItem : MonoBehaviour
 
     public void PutObjectFromHandToPlace()
     {
-        bool hasIt = HasCorrectItem(true);
-        if (hasIt)
+        if (HasCorrectItem(true))
         {
             StopCoroutine("MoveObjectToPosition");
             StartCoroutine("MoveObjectToPosition");
@@ -581,10 +576,10 @@ public class InteractableItem : MonoBehaviour
 
 	public void ReasembleWindow()
 	{
-		var collider = GetComponents<BoxCollider>();
-		for (int i = 0; i < collider.Length; i++)
+		var colliders = GetComponents<BoxCollider>();
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			collider[i].enabled = true;
+			colliders[i].enabled = true;
 		}
 		var renderer = GetComponent<MeshRenderer>();
 		renderer.enabled = true;
@@ -600,10 +595,10 @@ public class InteractableItem : MonoBehaviour
 
 	public void BrakeWindow()
 	{
-		var collider = GetComponents<BoxCollider>();
-		for (int i = 0; i < collider.Length; i++)
+		var colliders = GetComponents<BoxCollider>();
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			collider[i].enabled = false;
+			colliders[i].enabled = false;
 		}
 		var renderer = GetComponent<MeshRenderer>();
 		renderer.enabled = false;
@@ -640,7 +635,7 @@ public class InteractableItem : MonoBehaviour
             case InteractableItemType.Break:
                 if (other.GetComponent<InteractableItem>())
                 {
-                    if (other.transform.root.transform.tag == "Player") // v0 player
+                    if (other.transform.root.tag == "Player") // v0 player
                     {
                         GameManager.instance.bot.Window = this;
                     } 

@@ -20,11 +20,11 @@ public class MovingInteractableItems : MonoBehaviour
     #region Needed functions for saving game
    public void StartRot()
 	{
-		startRotation = new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z);
+		startRotation = transform.rotation.eulerAngles;
 	}
 	public void EndRot()
 	{
-		endRotation = new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z);
+		endRotation = transform.rotation.eulerAngles;
 	}
 	public void StartPos()
 	{
@@ -79,8 +79,8 @@ public class MovingInteractableItems : MonoBehaviour
             case MovingObjectType.Rotation:
                 if (open)
                 {
-                    Quaternion startRot = Quaternion.Euler(new Vector3(startRotation.x, startRotation.y, startRotation.z));
-                    Quaternion endRot = Quaternion.Euler(new Vector3(endRotation.x, endRotation.y, endRotation.z));
+                    Quaternion startRot = Quaternion.Euler(startRotation);
+                    Quaternion endRot = Quaternion.Euler(endRotation);
                     while (timer < time)
                     {
                         timer += Time.deltaTime;
@@ -90,8 +90,8 @@ public class MovingInteractableItems : MonoBehaviour
                 }
                 else
                 {
-                    Quaternion startRot = Quaternion.Euler(new Vector3(startRotation.x, startRotation.y, startRotation.z));
-                    Quaternion endRot = Quaternion.Euler(new Vector3(endRotation.x, endRotation.y, endRotation.z));
+                    Quaternion startRot = Quaternion.Euler(startRotation);
+                    Quaternion endRot = Quaternion.Euler(endRotation);
                     while (timer < time)
                     {
                         timer += Time.deltaTime;

@@ -138,11 +138,11 @@ public class PictureCinematic_v2 : MonoBehaviour {
 
             // The first child carries the scale and tilt while the outer rect only moves, so slide
             // and settle animate separately.
-            RectTransform rt2 = rt.GetChild(0).GetComponent<RectTransform>();
-            rt2.localScale = new Vector2(1.3f, 1.3f);
+            RectTransform childRt = rt.GetChild(0).GetComponent<RectTransform>();
+            childRt.localScale = new Vector2(1.3f, 1.3f);
 
-            Vector2 startScale = rt2.localScale;
-            Quaternion startRot = rt2.localRotation;
+            Vector2 startScale = childRt.localScale;
+            Quaternion startRot = childRt.localRotation;
 
 
 
@@ -165,8 +165,8 @@ public class PictureCinematic_v2 : MonoBehaviour {
             {
                 yield return new WaitForEndOfFrame();
                 time += Time.deltaTime;
-                rt2.localScale = Vector2.Lerp(startScale, new Vector2(1f, 1f), time / secondAnimDuration);
-                rt2.localRotation = Quaternion.Lerp(startRot, Quaternion.Euler(rotation.x, rotation.y, rotation.z), time / secondAnimDuration);
+                childRt.localScale = Vector2.Lerp(startScale, new Vector2(1f, 1f), time / secondAnimDuration);
+                childRt.localRotation = Quaternion.Lerp(startRot, Quaternion.Euler(rotation), time / secondAnimDuration);
             }
 
             imageCounter++;
