@@ -100,18 +100,18 @@ public class CraftController : MonoBehaviour
     /// </summary>
     public bool CheckCraftState()
     {
-        bool flag = false;
+        bool matched = false;
 
         for (int i = 0; i < requiredItemsList.Count; i++)
         {
-            List<int> newList = requiredItemsList[i].Except(placedItemsList).ToList();
-            if (newList.Count == 0)
+            List<int> missingIds = requiredItemsList[i].Except(placedItemsList).ToList();
+            if (missingIds.Count == 0)
             {
                 idOfList = i;
-                flag = true;
+                matched = true;
             }
         }
-        return flag;
+        return matched;
     }
 
     public void HideCraftSlots()
@@ -212,7 +212,7 @@ public class CraftController : MonoBehaviour
 
         if (idOfList != -1)
         {
-            GameObject rewardGo = (GameObject)Resources.Load(craftReward[idOfList].ToString());
+            GameObject rewardGo = (GameObject)Resources.Load(craftReward[idOfList]);
             if (rewardGo != null)
             {
                 rewardGo = Instantiate(rewardGo);

@@ -161,11 +161,11 @@ public class Inventory : MonoBehaviour
         {
             for (int i = 0; i < itemsInMyHouse.Count; i++)
             {
-                GameObject item = (GameObject)Resources.Load("Items/" + itemsInMyHouse[i].NameStatic);
+                GameObject prefab = (GameObject)Resources.Load("Items/" + itemsInMyHouse[i].NameStatic);
                 
-                if (item != null)
+                if (prefab != null)
                 {
-                    item = Instantiate(item, spawnPositionsForItems[i].position, Quaternion.identity);
+                    Instantiate(prefab, spawnPositionsForItems[i].position, Quaternion.identity);
                 }
             }
         }
