@@ -40,7 +40,7 @@ public class BearGunProjectile : MonoBehaviour
 	{
 		rb.useGravity = true;
         // Clearing the velocity keeps leftover motion from an earlier shot out of the new launch.
-        rb.velocity = Vector2.zero;
+        rb.velocity = Vector3.zero;
 		rb.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
         aSource.PlayOneShot(aSource.clip, AudioManager.instance.SoundFX);
         // The dart is parented to gunVrh only to copy its pose through zero local position and

@@ -11,7 +11,7 @@ public class DefaultTransform : MonoBehaviour {
 
     void Awake () {
         InteractableItem item = transform.parent.parent.GetComponent<InteractableItem>();
-        item.onReasemble += new InteractableItem.ReAsemble(Reasemble);
+        item.onReasemble += Reasemble;
 
         defaultPos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
         defaultRot = new Quaternion(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z, transform.localRotation.w);

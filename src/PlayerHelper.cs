@@ -64,7 +64,7 @@ public class PlayerHelper : MonoBehaviour {
 		// Applies the stored effect volume now and follows later changes through the AudioManager
 		// event.
 		ChangeWalkingSoundVolume(PlayerPrefs.GetFloat("SoundFX"));
-		AudioManager.instance.onSoundFXChanged += new AudioManager.OnSoundFXChanged(ChangeWalkingSoundVolume);
+		AudioManager.instance.onSoundFXChanged += ChangeWalkingSoundVolume;
 
 		cam = GameManager.instance.myCamera;
 		camGround = cam.transform.Find("CamDeath").gameObject;
@@ -137,7 +137,7 @@ public class PlayerHelper : MonoBehaviour {
 			// With timeToMove 1 at 50 fps, t grows by 0.02 a frame, so the move takes about 50
 			// frames; Lerp clamps t, so the last frame lands exactly on positionB.
 			t += Time.deltaTime / timeToMove;
-			KeyHole_camera.transform.position = Vector3.Lerp(positionA, positionB, t);
+			KeyHole_camera.position = Vector3.Lerp(positionA, positionB, t);
 			yield return null;
 		}
 
@@ -150,7 +150,7 @@ public class PlayerHelper : MonoBehaviour {
 		float t = 0f;
 		while (t < 1) {
 			t += Time.deltaTime / timeToMove;
-			KeyHole_camera.transform.position = Vector3.Lerp(positionA, positionB, t);
+			KeyHole_camera.position = Vector3.Lerp(positionA, positionB, t);
 			yield return null;
 		}
 

@@ -7,11 +7,11 @@ public class ThrowableOnClown : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        BoxCollider c = gameObject.GetComponent<BoxCollider>() as BoxCollider;
+        BoxCollider c = gameObject.GetComponent<BoxCollider>();
 
         if (c != null)
         {
-             collider = gameObject.AddComponent<BoxCollider>() as BoxCollider;
+             collider = gameObject.AddComponent<BoxCollider>();
 
             collider.isTrigger = true;
             collider.size = new Vector3(c.size.x + 0.02f, c.size.y + 0.02f, c.size.z + 0.02f);
@@ -33,7 +33,7 @@ public class ThrowableOnClown : MonoBehaviour
 
         if (other.tag == "Podloga" && collider)
         {
-            Rigidbody rb = GetComponent<Rigidbody>() as Rigidbody;
+            Rigidbody rb = GetComponent<Rigidbody>();
             rb.velocity = Vector3.zero;
             Destroy(collider);
         }
