@@ -594,8 +594,7 @@ public class GameManager : MonoBehaviour
                 {
                     carGui.ShowCarGUI(false);
                 }
-                Item item = tmp.item;
-                Inventory.instance.Remove(item, true);
+                Inventory.instance.Remove(tmp.item, true);
 
                 CollectedItems.Remove(g);
 
@@ -633,8 +632,7 @@ public class GameManager : MonoBehaviour
             if (tmp != null && rBody != null)
             {
                 guiManager.btnShoot.gameObject.SetActive(false);
-                Item item = tmp.item;
-                Inventory.instance.Remove(item, true);
+                Inventory.instance.Remove(tmp.item, true);
 
                 CollectedItems.Remove(g);
 
@@ -677,8 +675,7 @@ public class GameManager : MonoBehaviour
         }
         Sektor sektorNow = allSectors.FirstOrDefault(g => g == currentSectorConn);
         Routine[] allR  = sektorNow.allRoutinesForSector;
-        int tmpRandom = UnityEngine.Random.Range(0, allR.Length);
-        Routine myRoutine = allR[tmpRandom];
+        Routine myRoutine = allR[UnityEngine.Random.Range(0, allR.Length)];
         int index = 0;
         float distance = 100;
         for(int a=0; a< myRoutine.points.Length; a++)
@@ -716,8 +713,7 @@ public class GameManager : MonoBehaviour
     {
         if(playerSector == Room.none)
         {
-            int random = UnityEngine.Random.Range(0, allSectors.Count);
-            bot.CurrentSektor = allSectors[random];
+            bot.CurrentSektor = allSectors[UnityEngine.Random.Range(0, allSectors.Count)];
         }
         else if( playerSector == bot.CurrentSektor.room)
         {
