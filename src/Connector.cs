@@ -152,9 +152,9 @@ public class Connector : Point
     {
         bool door = true;
 
-        Room myR = GameManager.instance.bot.CurrentSektor.room;
+        Room botRoom = GameManager.instance.bot.CurrentSektor.room;
 
-        if (myR != myConnectorPair.mySektor)
+        if (botRoom != myConnectorPair.mySektor)
         {
             switch (myConnectorPair.mySektor)
             {
