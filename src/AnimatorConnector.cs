@@ -14,7 +14,7 @@ public class AnimatorConnector : MonoBehaviour {
 	public Transform targetHead;
 
 	void Start () {
-		anim = GetComponent <Animator                               > ();
+		anim = GetComponent <Animator> ();
 		targetHead = GameManager.instance.player.transform;
 	}
 

@@ -13,7 +13,7 @@ public class DefaultTransform : MonoBehaviour {
         InteractableItem item = transform.parent.parent.GetComponent<InteractableItem>();
         item.onReasemble += Reasemble;
 
-        defaultPos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
+        defaultPos = transform.localPosition;
         defaultRot = new Quaternion(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z, transform.localRotation.w);
     }
 

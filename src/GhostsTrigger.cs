@@ -105,7 +105,7 @@ public class GhostsTrigger : MonoBehaviour
 
             if(changePos != null)
             {
-                ghost.transform.position = new Vector3(changePos.position.x, changePos.position.y, changePos.position.z);
+                ghost.transform.position = changePos.position;
                 ghost.transform.rotation = new Quaternion(changePos.rotation.x,
                     changePos.rotation.y, changePos.rotation.z, changePos.rotation.w);
             }

@@ -26,16 +26,16 @@ public class LightParent : MonoBehaviour
 
     public void ChangeChildLightState(LightChild child)
     {
-        bool flag = true;
+        bool allHidden = true;
 
         for (int i = 0; i < allLightUnderMe.Count; i++)
         {
             allLightUnderMe[i].gameObject.SetActive(allLightUnderMe[i].visible);
 
-            if (allLightUnderMe[i].visible) flag = false;            
+            if (allLightUnderMe[i].visible) allHidden = false;            
         }
 
-        canTurnOff = flag;
+        canTurnOff = allHidden;
 
         if (canTurnOff) gameObject.SetActive(false);
     }

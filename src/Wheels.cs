@@ -95,7 +95,7 @@ public class Wheels : MonoBehaviour
 
         // Loads the Particles/Trail prefab from Resources and places a child copy at the wheel.
         wheelDustParticle = Resources.Load<GameObject>("Particles/Trail");
-        wheelDustParticle = GameObject.Instantiate(wheelDustParticle, transform.position, transform.rotation) as GameObject;
+        wheelDustParticle = GameObject.Instantiate(wheelDustParticle, transform.position, transform.rotation);
         wheelDustParticle.transform.parent = transform;
         wheelDustParticle.transform.localScale = new Vector3(1, 1, 1);
         wheelDustParticleSystem = wheelDustParticle.GetComponent<ParticleSystem>();
