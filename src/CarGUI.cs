@@ -117,7 +117,7 @@ public class CarGUI : MonoBehaviour {
 
         // These lookups use fixed names, so a renamed child makes Find return null and the
         // following .gameObject or GetComponent call throws.
-        pnlHud = transform.parent.transform.Find("pnlHud/pnlHudSlickpooCar").gameObject;
+        pnlHud = transform.parent.Find("pnlHud/pnlHudSlickpooCar").gameObject;
 
         sldSteering = pnlHud.transform.Find("sldSteering").GetComponent<Slider>();
         sldGasBrake = pnlHud.transform.Find("sldGasBrake").GetComponent<Slider>();

@@ -14,7 +14,7 @@ public class DefaultTransform : MonoBehaviour {
         item.onReasemble += Reasemble;
 
         defaultPos = transform.localPosition;
-        defaultRot = new Quaternion(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z, transform.localRotation.w);
+        defaultRot = transform.localRotation;
     }
 
     void Reasemble() {

@@ -106,8 +106,7 @@ public class GhostsTrigger : MonoBehaviour
             if(changePos != null)
             {
                 ghost.transform.position = changePos.position;
-                ghost.transform.rotation = new Quaternion(changePos.rotation.x,
-                    changePos.rotation.y, changePos.rotation.z, changePos.rotation.w);
+                ghost.transform.rotation = changePos.rotation;
             }
             ghost.GetComponent<ShadowPeople>().StartMe();
         }

@@ -87,7 +87,7 @@ public class Wheels : MonoBehaviour
         if (OnVehicle)
         {
             // The CarController must be on the root object of the wheel's hierarchy.
-            carController = transform.root.transform.gameObject.GetComponent<CarController>();
+            carController = transform.root.GetComponent<CarController>();
             rBody = carController.GetComponent<Rigidbody>();
         }
 
