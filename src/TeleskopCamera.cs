@@ -12,7 +12,7 @@ using UnityStandardAssets.Utility;
 
 public class TeleskopCamera : MonoBehaviour {
 
-    private SimpleMouseRotator cameraRotationControl;
+    private SimpleMouseRotator mouseRotator;
     private Camera camera;
     private PlayerHelper playerHelper;
 
@@ -20,9 +20,9 @@ public class TeleskopCamera : MonoBehaviour {
     void Start ()
     {
         // Both components are expected on this same object.
-        if(cameraRotationControl ==null)
+        if(mouseRotator ==null)
         {
-            cameraRotationControl = GetComponent<SimpleMouseRotator>();
+            mouseRotator = GetComponent<SimpleMouseRotator>();
         }
 
         if (camera == null)
@@ -32,7 +32,7 @@ public class TeleskopCamera : MonoBehaviour {
 
         // Kept off until ShowCamera, so the main camera renders.
         camera.enabled = false;
-        cameraRotationControl.enabled = false;
+        mouseRotator.enabled = false;
         
     }
 
@@ -86,7 +86,7 @@ public class TeleskopCamera : MonoBehaviour {
                 camera.fieldOfView = Mathf.Lerp(camera.fieldOfView, 5f, timer / time);
             }
 
-            cameraRotationControl.enabled = true;
+            mouseRotator.enabled = true;
 
             
             GUIManager.instance.btnBackFromKeyHole.gameObject.SetActive(true);
@@ -103,7 +103,7 @@ public class TeleskopCamera : MonoBehaviour {
 
     IEnumerator HideCameraCoroutine()
     {
-        cameraRotationControl.enabled = false;
+        mouseRotator.enabled = false;
         camera.fieldOfView = 5;
 
         float timer = 0;
