@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class FirstTimeTrigger : MonoBehaviour
 {
-    public FirstTimeTrigger()
-    {
-        
-    }
-
     // Use this for initialization
     void Start()
     {

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class GroundJump : MonoBehaviour
 {
-    public GroundJump()
-    {
-    }
-
     public void OnTriggerEnter(Collider other)
     {
         if (other.transform.tag == "Player")

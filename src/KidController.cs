@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class KidController : MonoBehaviour
 {
-    public KidController()
-    {
-
-    }
-
     private void OnTriggerEnter(Collider other)
     {
         if (other.transform.tag == "Player")
