@@ -21,7 +21,6 @@ public class Cunj : MonoBehaviour
         if (other.tag == "Player")
         {
             Debug.LogWarning("Nema zvuka za rusenje cunjeva");
-            BotClown bot = FindObjectOfType<BotClown>();
             GameManager.instance.MustComeAlertMe(GameManager.instance.GetSektorForRoom(myRoom), transform.parent.gameObject);
 
             transform.GetComponent<BoxCollider>().enabled = false;
